@@ -1,0 +1,19 @@
+using UnityEngine;
+using Zenritix.Unity;
+using Control;
+
+namespace Barrier
+{
+    public class EndPoint : AbsBarrier
+    {
+
+        protected override void Collide(Collider other)
+        {
+            if (SingletonScript<GameManager>.Instance)
+            {
+                SingletonScript<GameManager>.Instance.Car.OnEndPoint();
+            }
+        }
+
+    }
+}

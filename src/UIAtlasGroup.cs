@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Subclass of UIAtlas that adds nothing of its own.
+/// </summary>
+public class UIAtlasGroup :UIAtlas
+{
+
+}
