@@ -132,7 +132,7 @@ public class CarManager : MonoBehaviour
 
         // Clears pending swipe input so a stopped run does not carry a half-finished gesture into
         // the next one.
-        SingletonComponent<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
+        SingletonScript<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
 
         ClearSpeedSeq2Effect();
     }
@@ -228,7 +228,7 @@ public class CarManager : MonoBehaviour
 
     public void Reset()
     {
-        SingletonComponent<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
+        SingletonScript<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
         apperance.trailOpen = false;
         // Keeps the car's height offset; X and Z go back to the road centre.
         carTrans.transform.localPosition = Vector3.zero + new Vector3(0, behavior.carOffsetY, 0f);

@@ -1,4 +1,3 @@
-using DataModel;
 using Zenritix.Debug;
 using Zenritix.Unity.GameObjects;
 using UnityEngine;
@@ -6,7 +5,6 @@ using jalriNor.Cs;
 using jalriNor.Excel;
 using Zenritix.Unity;
 using Zenritix.Utils;
-using sd.net.http;
 
 /// <summary>
 /// Lazy singleton. Access is not synchronised, so it is meant for the main thread.

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Zenritix.Unity.UI;
-using Zenritix.Unity.Procedure;
 using Util;
-using Util.TimeEvent;
-using jalriNor.Unity;
+using jalriNor.Unity.GameObjects;
 using Zenritix.Unity;
 
 /// <summary>
@@ -41,9 +39,9 @@ public class FixedLoadingPage : FixedUIForm {
         Type.showType = UIFormShowType.Normal;
 
         slider = (UISlider)gameObject.GetComponentInChildren<UISlider>();
-        lbLoading = UnityHelper.FindTheChildNode(gameObject, "loading_lb").GetComponent<UILabel>();
-        uiStretch = UnityHelper.FindTheChildNode(gameObject, "progress_value").GetComponent<UIStretch>();
-        lbProgress = UnityHelper.FindTheChildNode(gameObject, "loading_lb").GetComponent<UILabel>();
+        lbLoading = GameObjectTransformExtensions.FindChildRecursive(gameObject, "loading_lb").GetComponent<UILabel>();
+        uiStretch = GameObjectTransformExtensions.FindChildRecursive(gameObject, "progress_value").GetComponent<UIStretch>();
+        lbProgress = GameObjectTransformExtensions.FindChildRecursive(gameObject, "loading_lb").GetComponent<UILabel>();
 		// High depth keeps the loading panel drawn above other panels.
 		panel.depth = 1000;
     }

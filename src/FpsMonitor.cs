@@ -1,5 +1,5 @@
 using UnityEngine;
-using jalriNor.Unity;
+using Zenritix.Unity;
 
 public class FpsMonitor : SingletonScript<FpsMonitor>
 {

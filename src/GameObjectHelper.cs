@@ -2,7 +2,7 @@ using System;
 using jalriNor.Unity.GameObjects;
 
 using Object = UnityEngine.Object;
-using jalriNor.Unity;
+using Zenritix.Unity;
 using UnityEngine;
 using brinenor.unity.@extension;
 using Component = UnityEngine.Component;
@@ -44,7 +44,7 @@ public static class GameObjectHelper
 
     public static void print(string obj)
     {
-        yX.Devs.Logger.D(obj);
+        Zenritix.Debug.Debuger.Log(obj);
     }
 
     /// <summary>

@@ -567,6 +567,7 @@ public class LevelSection : SimpleSplineUser
         LoadRoadBlocks(carDistance);
         // 加载补给球球
         LoadGas(carDistance);
+        LoadCoins(carDistance);
     }
 
     private void LoadGas(float carDistance)

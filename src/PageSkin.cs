@@ -5,8 +5,7 @@ using jalriNor.Cs;
 using jalriNor.Excel;
 using Zenritix.Unity.UI;
 using DG.Tweening;
-using Zenritix.Unity.Action;
-using Zenritix.Unity.MessageCenter;
+using jalriNor.Unity.GameObjects;
 using Zenritix.Doodle;
 using Game;
 using Car;
@@ -146,16 +145,16 @@ public class PageSkin : FullScreenUIForm
         public SkinPossessInfo(Transform transform)
         {
             GameObject go = transform.gameObject;
-            btnUse = UnityHelper.FindTheChildNode(go, "skin_02_shiyong").gameObject;
-            used = UnityHelper.FindTheChildNode(go, "label_skin_02_used").gameObject;
+            btnUse = GameObjectTransformExtensions.FindChildRecursive(go, "skin_02_shiyong").gameObject;
+            used = GameObjectTransformExtensions.FindChildRecursive(go, "label_skin_02_used").gameObject;
 
-            btnGold = UnityHelper.FindTheChildNode(go, "skin_02_jinbi").gameObject;
-            lbPrice = UnityHelper.FindTheChildNode(btnGold, "label_skin_02_shiyong").GetComponent<UILabel>();
+            btnGold = GameObjectTransformExtensions.FindChildRecursive(go, "skin_02_jinbi").gameObject;
+            lbPrice = GameObjectTransformExtensions.FindChildRecursive(btnGold, "label_skin_02_shiyong").GetComponent<UILabel>();
 
-            lbUnlockInfo = UnityHelper.FindTheChildNode(go, "label_skin_02_xuetiao").GetComponent<UILabel>();
-            unlockProgress = UnityHelper.FindTheChildNode(go, "skin_02_xuetiao_01").gameObject;
-            lbCount = UnityHelper.FindTheChildNode(unlockProgress, "label_skin_02_xuetiao_count").GetComponent<UILabel>();
-            progressStretch = UnityHelper.FindTheChildNode(unlockProgress, "skin_02_xuetiao_02").GetComponent<UIStretch>();
+            lbUnlockInfo = GameObjectTransformExtensions.FindChildRecursive(go, "label_skin_02_xuetiao").GetComponent<UILabel>();
+            unlockProgress = GameObjectTransformExtensions.FindChildRecursive(go, "skin_02_xuetiao_01").gameObject;
+            lbCount = GameObjectTransformExtensions.FindChildRecursive(unlockProgress, "label_skin_02_xuetiao_count").GetComponent<UILabel>();
+            progressStretch = GameObjectTransformExtensions.FindChildRecursive(unlockProgress, "skin_02_xuetiao_02").GetComponent<UIStretch>();
         }
 
         public void SetUsed()
@@ -278,7 +277,7 @@ public class PageSkin : FullScreenUIForm
     public override void Awake()
     {
         base.Awake();
-        btnRewardAd = UnityHelper.FindTheChildNode(gameObject, "btn_reward_ad").gameObject;
+        btnRewardAd = GameObjectTransformExtensions.FindChildRecursive(gameObject, "btn_reward_ad").gameObject;
         carNew = transform.Find("btn_car/icon_new").gameObject;
         roadTailNew= transform.Find("btn_road_tail/icon_new").gameObject;
 
@@ -289,22 +288,22 @@ public class PageSkin : FullScreenUIForm
 
         roadTailManager = new RoadTailManager();
 
-        containerCar = UnityHelper.FindTheChildNode(gameObject, "container_car");
+        containerCar = GameObjectTransformExtensions.FindChildRecursive(gameObject, "container_car");
         carManager = new CarManager(containerCar);
         carsAnchor = containerCar.GetComponent<UIAnchor>();
 
-        containerRoad = UnityHelper.FindTheChildNode(gameObject, "container_road");
+        containerRoad = GameObjectTransformExtensions.FindChildRecursive(gameObject, "container_road");
         displayRoad = containerRoad.GetComponent<DisplayRoad>();
 
         displayCar = containerCar.GetComponent<DisplayCar>();
 
-        containerTail = UnityHelper.FindTheChildNode(gameObject, "container_tail");
+        containerTail = GameObjectTransformExtensions.FindChildRecursive(gameObject, "container_tail");
         tailsAnchor = containerTail.GetComponent<UIAnchor>();
 
-        lbType = UnityHelper.FindTheChildNode(gameObject, "label_skin_02_che").GetComponent<UILabel>();
-        lbPage = UnityHelper.FindTheChildNode(lbType.gameObject, "label_skin_02_shuliang").GetComponent<UILabel>();
-        btnBgCar= UnityHelper.FindTheChildNode(gameObject, "skin_02_pifu_x").gameObject;
-        btnBgRoad = UnityHelper.FindTheChildNode(gameObject, "skin_02_lu_x").gameObject;
+        lbType = GameObjectTransformExtensions.FindChildRecursive(gameObject, "label_skin_02_che").GetComponent<UILabel>();
+        lbPage = GameObjectTransformExtensions.FindChildRecursive(lbType.gameObject, "label_skin_02_shuliang").GetComponent<UILabel>();
+        btnBgCar= GameObjectTransformExtensions.FindChildRecursive(gameObject, "skin_02_pifu_x").gameObject;
+        btnBgRoad = GameObjectTransformExtensions.FindChildRecursive(gameObject, "skin_02_lu_x").gameObject;
 
         carManager.InitSkinCars();
         // Cars and road/tail lists must be loaded before ResetCar indexes into them.
@@ -432,7 +431,7 @@ public class PageSkin : FullScreenUIForm
             SingletonScript<TailSkinManager>.Instance.ShowSkins();
         }
 
-        SingletonScript<RewardManager>.Instance.OnToggle(string.Empty);
+        SingletonScript<RewardManager>.Instance.OnToggle(string.Empty, 0, 0);
         RefreshProgress();
 
         SingletonScript<UIManager>.Instance.Show("FixedCoin");

@@ -4,7 +4,6 @@ using Zenritix.Unity.Sound;
 using Zenritix.Unity;
 using Control;
 using Zenritix.Unity.GameObjects;
-using yX;
 
 
 /// <summary>

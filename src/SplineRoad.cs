@@ -111,7 +111,7 @@ public class SplineRoad : MonoBehaviour {
 
     public void ChangeRoad()
     {
-        GetComponent<Renderer>().sharedMaterial = Zenritix.Unity.SingletonScript<Zenritix.Unity.GameObjects.ResourcesMgr>.Instance.LoadRes<Material>(Zenritix.Unity.SingletonScript<GameModel>.Instance.GetRoad(jalriNor.Cs.Singleton<GameContext>.Instance.road_config).mPath);
+        GetComponent<Renderer>().sharedMaterial = Zenritix.Unity.SingletonScript<Zenritix.Unity.GameObjects.ResourcesMgr>.Instance.LoadRes<Material>(Zenritix.Unity.SingletonScript<GameModel>.Instance.GetRoad(jalriNor.Cs.Singleton<GameContext>.Instance.road_config).mPath, false);
     }
     /// <summary>
     /// Points are copied into the spline only while it has none.

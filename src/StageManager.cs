@@ -5,9 +5,7 @@ using Control;
 using Zenritix;
 using Zenritix.Unity;
 using game.mode;
-using game.common;
 using Game;
-using yX;
 
 /// <summary>
 /// Keeps its own chain of road sections and places them with AbsGameModeController.AddMapToLast, so

@@ -106,8 +106,8 @@ public class TailSkinManager : SingletonScript<TailSkinManager> {
             for (int i = 0; i < tails.Count; i++) {
                 UITailColor tail = tails[i].GetComponentInChildren<UITailColor>();
                 LineRenderer line = tails[i].GetComponentInChildren<LineRenderer>();
-                Color start = SingletonComponent<ThemeColorConfig>.Instance.GetTailColorStart(tail.color, isLightColor);
-                Color end = SingletonComponent<ThemeColorConfig>.Instance.GetTailColorEnd(tail.color, isLightColor);
+                Color start = SingletonScript<ThemeColorConfig>.Instance.GetTailColorStart(tail.color, isLightColor);
+                Color end = SingletonScript<ThemeColorConfig>.Instance.GetTailColorEnd(tail.color, isLightColor);
                 line.SetColors(start, end);
             }
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Zenritix.Unity;
-using jalriNor.Beans;
 using jalriNor.Cs;
 using jalriNor.Excel;
 using jalriNor.UI;

@@ -66,7 +66,7 @@ public class WordLevelTest : AbsLevelManager {
         for (int i = 0; i < CollectLevels.Length; i++) {
 
         }
-        SingletonScript<OldGameManager>.Instance.ReStart();
+        SingletonScript<Control.GameManager>.Instance.ReStart();
         return false;
     }
 

@@ -4,7 +4,7 @@ namespace Car
 {
     /// <summary>
     /// Lane choice for a row of coloured barriers: a lane is passable when its colour matches the
-    /// car or the lane is empty (NULL).
+    /// car or the lane is empty (NONE).
     /// </summary>
     public class BarrierNode : BaseAINode
     {
@@ -24,15 +24,15 @@ namespace Car
         public override List<int> GetPassableLane(ColorState color, LevelSection.LaneType laneType)
         {
             passableLane.Clear();
-            if (Utils.IsSameColor(color, item.leftState) || item.leftState == ColorState.NULL)
+            if (Utils.IsSameColor(color, item.leftState) || item.leftState == ColorState.NONE)
                 passableLane.Add(0);
-            if (Utils.IsSameColor(color, item.midState) || item.midState == ColorState.NULL)
+            if (Utils.IsSameColor(color, item.midState) || item.midState == ColorState.NONE)
                 passableLane.Add(1);
-            if (Utils.IsSameColor(color, item.rightState) || item.rightState == ColorState.NULL)
+            if (Utils.IsSameColor(color, item.rightState) || item.rightState == ColorState.NONE)
                 passableLane.Add(2);
             // A fourth lane index is only added for L4 layouts.
             if (laneType == LevelSection.LaneType.L4)
-                if (Utils.IsSameColor(color, item.rightMost) || item.rightMost == ColorState.NULL)
+                if (Utils.IsSameColor(color, item.rightMost) || item.rightMost == ColorState.NONE)
                     passableLane.Add(3);
             return passableLane;
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Zenritix.Unity.SkillSystem;
 using jalriNor.Excel;
 using Random = UnityEngine.Random;
 using DG.Tweening;
@@ -11,9 +10,7 @@ using Zenritix.Unity;
 using Zenritix.Unity.GameObjects;
 using Zenritix.Unity.Effect;
 using Zenritix.Unity.UI;
-using game.record;
 using game.mode;
-using yX.Audio;
 using jalriNor.Cs;
 using brinenor.unity.@extension;
 
@@ -459,8 +456,8 @@ namespace Car
 			// light tail palette.
 			bool isLight = SingletonScript<GameModel>.Instance.GetTailColorIsLight(Singleton<GameContext>.Instance.road_config);
 			
-			Color startColor = SingletonComponent<ThemeColorConfig>.Instance.GetTailColorStart(ColorState, isLight);
-			Color endColor = SingletonComponent<ThemeColorConfig>.Instance.GetTailColorEnd(ColorState, isLight);
+			Color startColor = SingletonScript<ThemeColorConfig>.Instance.GetTailColorStart(ColorState, isLight);
+			Color endColor = SingletonScript<ThemeColorConfig>.Instance.GetTailColorEnd(ColorState, isLight);
 
 			trailLineRenderer.SetColors(startColor, endColor);
 		}

@@ -91,7 +91,7 @@ namespace Control
 		{
 			isGameFinished = false;
 			ResetGame();
-			SingletonComponent<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
+			SingletonScript<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
 			Car.Play();
 			SoundManager.Instance.PlaySound(SoundURL.FX_START1,false);
 			SoundManager.Instance.SetBgm(true);
@@ -206,14 +206,14 @@ namespace Control
 			UIManager.Instance.CloseAll();
 			UIManager.Instance.Show("PageInGameEndless");
 			UIManager.Instance.Show("FixedReviveTapToStart");
-			SingletonComponent<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
+			SingletonScript<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
 			isGameFinished = false;
 			Car.apperance.Reset();
 		}
 		
 		public void ReviveStart()
 		{
-			SingletonComponent<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
+			SingletonScript<SpeedCar.FingerInput.SpeedCarFingerInput>.Instance.Reset();
 			
 			// Invincibility lasts 3 seconds after restarting, then it is cleared.
 			seqUnvincible = DOTween.Sequence()

@@ -8,7 +8,7 @@ namespace SpeedCar.FingerInput
     /// Swipe steering that sends the horizontal pointer movement to the car as a fraction of the
     /// screen width.
     /// </summary>
-    public class SpeedCarFingerInput : SingletonComponent<SpeedCarFingerInput>
+    public class SpeedCarFingerInput : SingletonScript<SpeedCarFingerInput>
     {
         private float lastPosition;
         private bool isDown;

@@ -5,7 +5,6 @@ using Control;
 using Zenritix.Unity;
 using Zenritix.Unity.GameObjects;
 using game.mode;
-using Ctrl;
 
 namespace UI.UIForms
 {

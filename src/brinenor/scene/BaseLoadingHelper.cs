@@ -1,5 +1,5 @@
 namespace brinenor.scene {
-public abstract class BaseLoadingHelper<T> : jalriNor.Unity.SingletonScript<T> where T : jalriNor.Unity.SingletonScript<T> {
+public abstract class BaseLoadingHelper<T> : Zenritix.Unity.SingletonScript<T> where T : Zenritix.Unity.SingletonScript<T> {
 	private System.Collections.Generic.List<brinenor.scene.IProcess> processes = new System.Collections.Generic.List<brinenor.scene.IProcess>();
 
 	private int total;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using sd;
-using jalriNor.Unity;
+using Zenritix.Unity;
 
 namespace brinenor.ui
 {
@@ -9,7 +9,7 @@ namespace brinenor.ui
     /// Caches one page per type name, global and local pages apart, and tracks the current page for
     /// back navigation.
     /// </summary>
-    public class SdUIManager : GlobalSingletonScript<SdUIManager>
+    public class SdUIManager : SingletonScript<SdUIManager>
     {
         public class CallbackWrapper
         {

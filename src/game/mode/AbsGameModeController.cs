@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using brinenor.unity.extension;
 using Control;
-using game.common;
 using UnityEngine;
 using Zenritix.Unity;
 using Zenritix.Unity.GameObjects;

@@ -1,24 +1,11 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using game.story;
-using game.stroy;
-using Map;
 using player;
-using player.ability.gun;
-using player.configs;
-using player.notify;
-using player.pool;
-using player.state.components;
-using player.state.machine;
-using player.state.machine.loader;
 using Zenritix.Unity;
-using Zenritix.Unity.Dependency;
 using Zenritix.Unity.GameObjects;
-using Zenritix.Unity.Protocols.Events;
 using Zenritix.Unity.UI;
 using UnityEngine;
 using Util;
-using Util.TimeEvent;
 using jalriNor.Unity;
 using jalriNor.Excel;
 
@@ -95,7 +82,7 @@ namespace game.mode{
             Car.Speed = loadedMap.First.Value.GetComponentInChildren<LevelSection>().roadSpeed;
         }
 
-        protected override void OnLoadMapFinished(Map.Map map) {
+        protected override void OnLoadMapFinished(Map map) {
             base.OnLoadMapFinished(map);
             // Mode value 6 loads an end point on every map section as it finishes loading.
             if (level.gameMode == 6) {

@@ -1,12 +1,10 @@
 using Car;
 using Control;
-using Map;
 using Zenritix.Unity;
 using Zenritix.Unity.UI;
 using UnityEngine;
 using jalriNor.Unity.GameObjects;
 using UnityEngine.SceneManagement;
-using Zenritix.Unity.Procedure;
 using game.mode;
 using jalriNor.Excel;
 

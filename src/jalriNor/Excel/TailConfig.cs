@@ -2,9 +2,6 @@ using System;
 using jalriNor.Datas.Sqlites.Orm;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
 using jalriNor.Excel;
-using jalriNor.Excel.Base;
-using jalriNor.Loaders;
-using jalriNor.PathManagers;
 
 namespace jalriNor.Excel
 { 

@@ -73,11 +73,11 @@ namespace Zenritix.Unity.UI
 			// The root is looked up by tag after InitUIFormRoot has created it, so the prefab must
 			// carry the "UIRoot" tag or this throws.
 			UIFormRoot = GameObject.FindGameObjectWithTag("UIRoot").transform;
-			UINormal = UnityHelper.FindTheChildNode(UIFormRoot.gameObject, "Normal");
-			UIFixed = UnityHelper.FindTheChildNode(UIFormRoot.gameObject, "Fixed");
-			UIPopUp = UnityHelper.FindTheChildNode(UIFormRoot.gameObject, "PopUp");
-			UIScripts = UnityHelper.FindTheChildNode(UIFormRoot.gameObject, "_ScriptMgr");
-			TopCamera = UnityHelper.FindTheChildNode(UIFormRoot.gameObject, "TopCamera");
+			UINormal = GameObjectTransformExtensions.FindChildRecursive(UIFormRoot.gameObject, "Normal");
+			UIFixed = GameObjectTransformExtensions.FindChildRecursive(UIFormRoot.gameObject, "Fixed");
+			UIPopUp = GameObjectTransformExtensions.FindChildRecursive(UIFormRoot.gameObject, "PopUp");
+			UIScripts = GameObjectTransformExtensions.FindChildRecursive(UIFormRoot.gameObject, "_ScriptMgr");
+			TopCamera = GameObjectTransformExtensions.FindChildRecursive(UIFormRoot.gameObject, "TopCamera");
 			// DontDestroyOnLoad takes effect only on root objects; the child layers are already
 			// kept alive through the root.
 			DontDestroyOnLoad(UIFormRoot);

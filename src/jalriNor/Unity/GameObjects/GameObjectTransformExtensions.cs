@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Object = UnityEngine.Object;
 using Zenritix.Debug;
 using Zenritix.Unity.GameObjects;
-using jalriNor.Devs;
 using Zenritix.Async;
 using Zenritix.Unity;
 
@@ -201,7 +200,7 @@ namespace jalriNor.Unity.GameObjects
                     }
                 }
                 catch (Exception e) {
-                    jalriNor.Devs.Logger.E(e);
+                    Zenritix.Debug.Debuger.LogError(e);
                 }
             }
             if (go == null)

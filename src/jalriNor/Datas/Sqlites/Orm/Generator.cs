@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
-using jalriNor.Misc;
-using jalriNor.Util;
 using jalriNor.Cs;
 
 namespace jalriNor.Datas.Sqlites.Orm

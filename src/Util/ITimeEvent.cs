@@ -1,0 +1,16 @@
+namespace Util
+{
+    /// <summary>
+    /// A timed event that a TimeScheduler updates each frame until it is cancelled or handled.
+    /// </summary>
+    public interface ITimeEvent
+    {
+        bool IsCancel { get; }
+        bool IsHandled { get; }
+        bool IsPause { get; }
+        void Update();
+        void Cancel();
+        void Pause();
+        void Resume();
+    }
+}

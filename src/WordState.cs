@@ -1,0 +1,6 @@
+/// <summary>
+/// The word of a GameManager.Word entry.
+/// </summary>
+public enum WordState
+{
+}

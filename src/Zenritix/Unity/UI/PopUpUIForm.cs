@@ -1,0 +1,10 @@
+namespace Zenritix.Unity.UI
+{
+    public class PopUpUIForm : BaseUIForm
+    {
+        public PopUpUIForm()
+        {
+            Type.formType = UIFormType.Dialogue;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Zenritix.Unity.UI
+{
+    public enum UIFormType
+    {
+        Page,
+        Dialogue,
+        Fixed,
+        TopCamera
+    }
+
+    public enum UIFormShowType
+    {
+        Normal,
+        ReverseChange
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using jalriNor.Datas.Sqlites.Orm;
+using jalriNor.Datas.Sqlites.Orm.Attributes;
+
+namespace jalriNor.Excel
+{
+    /// <summary>
+    /// A gold pack.
+    /// </summary>
+    [Serializable]
+    public class GoldItem : IDataItem<string>
+    {
+        [Column(IsPrimaryKey = true)]
+        public string id;
+
+        [Column(Ignore = true)]
+        public virtual string DataId { get { return id; } set { id = value; } }
+    }
+}

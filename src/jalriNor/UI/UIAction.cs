@@ -1,0 +1,7 @@
+namespace jalriNor.UI
+{
+    public enum UIAction
+    {
+        Click
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the Unity engine (UnityEngine): AndroidJavaObject, a Java object handle; with no Android host calls do nothing and return default values
+using System;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) => default(T);
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) => default(T);
+        public T Get<T>(string fieldName) => default(T);
+        public void Set<T>(string fieldName, T val) { }
+        public T GetStatic<T>(string fieldName) => default(T);
+        public void SetStatic<T>(string fieldName, T val) { }
+        public IntPtr GetRawObject() => IntPtr.Zero;
+        public void Dispose() { }
+    }
+}

@@ -1,0 +1,216 @@
+// Stand-in for the Unity engine (UnityEngine): Transform, the hierarchy and local/world position, rotation and scale
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentT;
+        internal readonly List<Transform> children = new List<Transform>();
+        internal Vector3 lp;
+        internal Quaternion lr = Quaternion.identity;
+        internal Vector3 ls = Vector3.one;
+
+        internal Transform()
+        {
+        }
+
+        public Vector3 localPosition { get { return lp; } set { lp = value; } }
+        public Quaternion localRotation { get { return lr; } set { lr = value; } }
+        public Vector3 localScale { get { return ls; } set { ls = value; } }
+        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
+
+        public Vector3 position
+        {
+            get { return parentT is null ? lp : parentT.TransformPoint(lp); }
+            set { lp = parentT is null ? value : parentT.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return parentT is null ? lr : parentT.rotation * lr; }
+            set { lr = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 lossyScale => parentT is null ? ls : Vector3.Scale(parentT.lossyScale, ls);
+
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
+        }
+
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var v = lp + lr * Vector3.Scale(ls, p);
+            return parentT is null ? v : parentT.TransformPoint(v);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            if (parentT is not null)
+                p = parentT.InverseTransformPoint(p);
+            var v = Quaternion.Inverse(lr) * (p - lp);
+            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+        }
+
+        private static float Div(float a, float b)
+        {
+            return b == 0f ? 0f : a / b;
+        }
+
+        public Vector3 TransformDirection(Vector3 d)
+        {
+            return rotation * d;
+        }
+
+        public Vector3 InverseTransformDirection(Vector3 d)
+        {
+            return Quaternion.Inverse(rotation) * d;
+        }
+
+        public Vector3 TransformVector(Vector3 v)
+        {
+            return TransformPoint(v) - TransformPoint(Vector3.zero);
+        }
+
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        {
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        }
+
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
+        {
+            Translate(new Vector3(x, y, z), relativeTo);
+        }
+
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        {
+            var q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self)
+                lr = lr * q;
+            else
+                rotation = q * rotation;
+        }
+
+        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self)
+        {
+            Rotate(new Vector3(x, y, z), relativeTo);
+        }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            var d = worldPosition - position;
+            if (d.sqrMagnitude > 1e-12f)
+                rotation = Quaternion.LookRotation(d, worldUp);
+        }
+
+        public void LookAt(Vector3 worldPosition)
+        {
+            LookAt(worldPosition, Vector3.up);
+        }
+
+        public void LookAt(Transform target)
+        {
+            LookAt(target.position, Vector3.up);
+        }
+
+        public Transform parent
+        {
+            get { return parentT; }
+            set { SetParent(value, true); }
+        }
+
+        public void SetParent(Transform p)
+        {
+            SetParent(p, true);
+        }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (ReferenceEquals(p, parentT))
+                return;
+            for (var t = p; t is not null; t = t.parentT)
+                if (ReferenceEquals(t, this))
+                    return;
+            Vector3 wp = position, ws = lossyScale;
+            Quaternion wr = rotation;
+            if (parentT is not null)
+                parentT.children.Remove(this);
+            parentT = p;
+            if (p is not null)
+                p.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = wp;
+                rotation = wr;
+                var s = p is null ? Vector3.one : p.lossyScale;
+                ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
+            }
+            EngineHost.SyncTree(go);
+        }
+
+        public Transform root
+        {
+            get
+            {
+                var t = this;
+                while (t.parentT is not null)
+                    t = t.parentT;
+                return t;
+            }
+        }
+
+        public int childCount => children.Count;
+
+        public Transform GetChild(int index)
+        {
+            return children[index];
+        }
+
+        public Transform Find(string n)
+        {
+            var t = this;
+            foreach (var part in n.Split('/'))
+            {
+                Transform found = null;
+                foreach (var c in t.children)
+                {
+                    if (c.name == part)
+                    {
+                        found = c;
+                        break;
+                    }
+                }
+                if (found is null)
+                    return null;
+                t = found;
+            }
+            return t;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (var c in children.ToArray())
+                c.SetParent(null, true);
+        }
+
+        public bool IsChildOf(Transform p)
+        {
+            for (var t = this; t is not null; t = t.parentT)
+                if (ReferenceEquals(t, p))
+                    return true;
+            return false;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return children.ToArray().GetEnumerator();
+        }
+    }
+}
