@@ -81,6 +81,7 @@ public static class PlayingScene
         TailSkinManager tailSkinManager = tailSkins.AddComponent<TailSkinManager>();
         tailSkinManager.tailsTran = tails.transform;
         tailSkinManager.skinCamera = skinCamera.GetComponent<Camera>();
+        tailSkins.AddComponent<TailAnimation>();
         tailSkins.SetActive(true);
 
         GameObject light = Inactive("_LightManager");
