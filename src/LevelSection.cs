@@ -514,16 +514,16 @@ public class LevelSection : SimpleSplineUser
                 continue;
             }
 
-            GameObject goDecor = ResourcesMgr.Instance.GetObj(info.name);
             // Maps repeat along the road; with DecorMapLength 100, index 2 and info.distance 30
             // place the decor at 230.
             float toDistance = index*GameConfig.DecorMapLength + info.distance;
             // Decor past the end of this road is dropped, so a short road keeps only the part of
-            // the map that fits; the object taken from the pool just above is not put back.
+            // the map that fits.
             if (toDistance >= roadDistance) // 装饰物小于地图长度，这个用于开场地图
             {
                 continue;
             }
+            GameObject goDecor = ResourcesMgr.Instance.GetObj(info.name);
             PlaceBarrier(goDecor, toDistance, 0);
             Transform decorRoot = goDecor.transform.GetChild(0);
 

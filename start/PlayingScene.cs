@@ -64,18 +64,32 @@ public static class PlayingScene
         new GameObject("_GameManager").AddComponent<GameManager>();
 
         GameObject sound = Inactive("_SoundManager");
+        List<string> clips = new List<string>();
         foreach (FieldInfo f in typeof(SoundURL).GetFields(BindingFlags.Public | BindingFlags.Static))
             if (f.FieldType == typeof(string))
-                Child(sound, (string)f.GetValue(null)).AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/" + f.GetValue(null));
+                clips.Add((string)f.GetValue(null));
+        foreach (string colour in new[] { "red", "blue", "yellow" })
+        {
+            clips.Add("fx_change_" + colour); // SoundURL.GetChangeURL
+            for (int i = 1; i <= 7; i++)
+                clips.Add("fx_" + colour + i); // SoundManager.GetScoreSound
+        }
+        foreach (string clip in clips)
+        {
+            AudioSource source = Child(sound, clip).AddComponent<AudioSource>();
+            source.clip = Resources.Load<AudioClip>("Sounds/" + clip);
+            source.loop = clip == SoundURL.BGM_MAIN; // the music loops
+        }
         sound.AddComponent<SoundManager>();
         sound.SetActive(true);
 
-        GameObject skinCamera = new GameObject("SkinCamera");
+        GameObject skinStage = new GameObject("SkinStage");
+        skinStage.transform.position = new Vector3(1000, 0, 0);
+        GameObject skinCamera = Child(skinStage, "SkinCamera");
         skinCamera.tag = "SkinCamera";
-        skinCamera.transform.position = new Vector3(1000, 0, 0);
         skinCamera.AddComponent<Camera>().enabled = false;
-        GameObject tails = new GameObject("Tails");
-        tails.transform.position = new Vector3(1000, 0, 10);
+        GameObject tails = Child(skinStage, "Tails");
+        tails.transform.localPosition = new Vector3(0, 0, 10);
 
         GameObject tailSkins = Inactive("_TailSkinManager");
         TailSkinManager tailSkinManager = tailSkins.AddComponent<TailSkinManager>();

@@ -39,7 +39,7 @@ public static class Program
             }
             catch (Exception e)
             {
-                Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e));
+                Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
             }
         }
         PlayerPrefs.Save();
@@ -78,6 +78,8 @@ public static class Program
             case "press":
             case "move":
                 Input.SetPointer(new Vector3(Num(rest) * Screen.width, Screen.height / 2f, 0), true);
+                if (words[0] == "press")
+                    EngineHost.Run(1f / 30); // a touch lasts a fixed step before it moves
                 return "ok";
             case "release":
                 Input.SetPointer(Input.mousePosition, false);
@@ -188,12 +190,16 @@ public static class Program
         else
         {
             List<string> args = Split(part.Substring(paren + 1, part.LastIndexOf(')') - paren - 1), ',').Where(a => a.Trim().Length > 0).ToList();
-            MethodInfo method = type.GetMethods(All).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Count && !x.IsGenericMethod)
+            // Left-out trailing arguments take their defaults (optional, or an empty params array).
+            MethodInfo method = type.GetMethods(All).Where(x => x.Name == name && !x.IsGenericMethod && x.GetParameters().Length >= args.Count
+                    && x.GetParameters().Skip(args.Count).All(p => p.IsOptional || p.IsDefined(typeof(ParamArrayAttribute))))
+                .OrderBy(x => x.GetParameters().Length).FirstOrDefault()
                 ?? throw new Exception("no method " + name + "/" + args.Count + " on " + type.Name);
             ParameterInfo[] ps = method.GetParameters();
-            object[] values = new object[args.Count];
+            object[] values = new object[ps.Length];
             for (int i = 0; i < values.Length; i++)
-                values[i] = Arg(args[i].Trim(), ps[i].ParameterType);
+                values[i] = i < args.Count ? Arg(args[i].Trim(), ps[i].ParameterType)
+                    : ps[i].IsOptional ? ps[i].DefaultValue : Array.CreateInstance(ps[i].ParameterType.GetElementType(), 0);
             result = method.Invoke(target, values);
             isVoid = method.ReturnType == typeof(void);
         }

@@ -12,6 +12,7 @@ namespace Car
         public CarManager car;
         List<BaseAINode> nodes = new List<BaseAINode>();
         BaseAINode movedFor;
+        ColorState movedColor;
 
         public void SetAINodes(List<BaseAINode> aiNodes)
         {
@@ -36,10 +37,12 @@ namespace Car
                     break;
                 }
             }
-            if (next == null || next == movedFor)
+            // A change gate before the node changes the colour, so the node is looked at again.
+            ColorState color = car.apperance.ColorState;
+            if (next == null || (next == movedFor && color == movedColor))
                 return;
             LevelSection section = car.curLevelSection;
-            List<int> lanes = next.GetPassableLane(car.apperance.ColorState, section.laneType);
+            List<int> lanes = next.GetPassableLane(color, section.laneType);
             int lane = CurLane(section);
             if (lanes.Count == 0 || lanes.Contains(lane))
                 return;
@@ -50,6 +53,7 @@ namespace Car
                     best = lanes[i];
             }
             movedFor = next;
+            movedColor = color;
             car.SetCarLane(best);
         }
 

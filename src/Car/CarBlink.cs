@@ -32,15 +32,15 @@ namespace Car
                 flag = !flag;
             }
             // On pause the renderers are forced back on, so a frozen frame never leaves the car
-            // invisible.
-            if (Time.timeScale == 0 && !flag)
+            // invisible (flag is the next value to set: true while they are hidden).
+            if (Time.timeScale == 0 && flag)
             {
 
                 for (int i = 0; i < renderers.Length; i++)
                 {
                     renderers[i].enabled = true;
                 }
-                flag = true;
+                flag = false;
             }
         }
 

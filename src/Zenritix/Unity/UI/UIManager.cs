@@ -234,8 +234,8 @@ namespace Zenritix.Unity.UI
 				// New forms start hidden; only Show activates them.
 				goCloneUIPrefabs.SetActive(false);
 
-				// Two forms of the same class but different names collide in the type cache: the
-				// Add throws, is logged, and the first form stays registered by type.
+				// Forms sharing a class (the plain Page/Dlg/Fixed views) keep the first one
+				// registered by type; GetPage<T> is asked only for forms of their own class.
 				try {
 					allUIFormsOfName.Add(uiFormName, baseUiForm);
 				} catch (Exception e) {
@@ -243,7 +243,7 @@ namespace Zenritix.Unity.UI
 					UnityEngine.Debug.LogError(e.StackTrace);
 				}
 				try {
-					allUIFormsOfType.Add(baseUiForm.GetType().Name, baseUiForm);
+					allUIFormsOfType.TryAdd(baseUiForm.GetType().Name, baseUiForm);
 				} catch (Exception e) {
 					UnityEngine.Debug.Log("allUIFormsOfType: " + baseUiForm.GetType().Name);
 					UnityEngine.Debug.LogError(e.StackTrace);
