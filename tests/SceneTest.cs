@@ -14,6 +14,12 @@ public abstract class SceneTest : IDisposable
 {
     protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "speedcar-tests", Guid.NewGuid().ToString("N"));
 
+    /// <summary>The game's random choices (sections, colour swaps) are the same each run.</summary>
+    protected SceneTest()
+    {
+        UnityEngine.Random.InitState(7);
+    }
+
     /// <summary>The launch: the scene, then frames until the loader has finished.</summary>
     protected void Launch()
     {
