@@ -29,6 +29,7 @@ public static class PlayingScene
         ResetPlainSingletons();
         System.IO.Directory.CreateDirectory(dataDir);
         Application.persistentDataPath = dataDir;
+        Application.loadedLevelName = brinenor.scene.SceneName.main;
 
         if (fromLaunch)
             new GameObject("_Launcher").AddComponent<Launcher>();

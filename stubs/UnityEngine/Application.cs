@@ -22,6 +22,6 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "save");
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static string loadedLevelName => "Game";
+        public static string loadedLevelName { get; set; } = "";
     }
 }
