@@ -134,6 +134,7 @@ public static class Program
         isVoid = false;
         for (int i = 1; i < parts.Count; i++)
         {
+            if (i > 1 && target == null) throw new Exception(string.Join(".", parts.Take(i)) + " is null");
             target = Member(ref type, target, parts[i], out isVoid);
         }
         return target;
@@ -210,6 +211,7 @@ public static class Program
     static object Arg(string text, Type type)
     {
         if (text.StartsWith("\"")) return text.Trim('"');
+        if (type == typeof(string) && !text.Contains('.')) return text; // a bare word, e.g. set GameContext.car_config car2
         if (text == "true" || text == "false") return text == "true";
         if (type.IsEnum && !char.IsDigit(text[0])) return Enum.Parse(type, text);
         if (text.Length > 0 && (char.IsDigit(text[0]) || text[0] == '-'))

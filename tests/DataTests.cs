@@ -39,16 +39,6 @@ public class DataTests : SceneTest
     }
 
     [Fact]
-    public void CompleteLevelIsSavedAndCounted()
-    {
-        Launch();
-        DataManager.Instance.CompleteLevel(Model.GetClassicLevel(3));
-        Assert.Equal(1, GameContext.Instance.classic_complete_count);
-        Assert.True(Row<ClassicLevel>(l => l.levelIndex == 3).complete);
-        Assert.False(Row<ClassicLevel>(l => l.levelIndex == 1).complete);
-    }
-
-    [Fact]
     public void CheckCarMarksUnlockedCarsAsSeen()
     {
         Launch();

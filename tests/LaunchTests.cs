@@ -14,7 +14,7 @@ public class LaunchTests : SceneTest
         for (int i = 0; i < 1200 && !Game.MainLoadingHelper.Instance.isLoadingFinished; i++)
         {
             EngineHost.Frame();
-            progress = Mathf.Max(progress, UIManager.Instance.GetPage<FixedLoadingPage>().GetComponentInChildren<UISlider>(true).value);
+            progress = Mathf.Max(progress, UIManager.Instance.GetPage<FixedLoadingPage>().gameObject.GetComponentInChildren<UISlider>(true).value);
         }
         Assert.True(progress > 0.5f);
         Assert.Equal("PageMain", UIManager.Instance.CurrentPage.name);

@@ -133,6 +133,19 @@ public class RunTests : RoadSceneTest
     }
 
     [Fact]
+    public void OnACurveTheCarHitsItsLaneAndPassesAnItemBesideIt()
+    {
+        StartOn("L4_curve", true);
+        DriveTo(160);
+        Car.carTrans.localPosition = new Vector3(-1, Car.behavior.carOffsetY, 0);
+        Place("gas_red", 5, -2);
+        Place("barrier1_blue", 5, -1);
+        Wait(0.3f);
+        Assert.Equal(1, GameContext.Instance.level_score);
+        Assert.True(Car.IsPlaying);
+    }
+
+    [Fact]
     public void ChangeGateGivesTheCarItsColourAJumpAndALandingAndTheThemeFollows()
     {
         StartOn("L3_straight", true);

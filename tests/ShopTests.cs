@@ -268,4 +268,15 @@ public class ShopTests : SceneTest
         OpenShop();
         Assert.Equal("1/3", Label("label_skin_02_shuliang"));
     }
+
+    [Fact]
+    public void BackFromTheRoadTabGoesToPageMainWithoutTheShopsFixedForms()
+    {
+        Launch();
+        OpenShop();
+        Click("btn_road_tail");
+        UIManager.Instance.ClickBackKey();
+        Assert.Equal("PageMain", UIManager.Instance.CurrentPage.name);
+        Assert.False(Shown("FixedCoin") || Shown("FixedBtnBack") || Shown("FixedSkinNavi"));
+    }
 }

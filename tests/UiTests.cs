@@ -40,6 +40,12 @@ public class UiTests : SceneTest
         return log.ToString();
     }
 
+    // The analytics events logged while the action runs, e.g. "Classic_enter {level=3}".
+    static string[] Events(Action action)
+    {
+        return Log(action).Split('\n').Where(l => l.StartsWith("[Flurry] ")).Select(l => l.Substring(9).TrimEnd('\r')).ToArray();
+    }
+
     static void WaitFor(Func<bool> done, float seconds = 15)
     {
         for (int i = 0; i < seconds * 60 && !done(); i++)
@@ -123,7 +129,7 @@ public class UiTests : SceneTest
     {
         Launch();
         FixedLoadingPage page = UI.GetPage<FixedLoadingPage>();
-        UISlider slider = page.GetComponentInChildren<UISlider>(true);
+        UISlider slider = page.gameObject.GetComponentInChildren<UISlider>(true);
         bool shownAtStart = false, closedAtEnd = false;
         int finished = 0;
         page.Transit(() => shownAtStart = !page.IsClose() && !Open("PageMain"), () =>
@@ -315,29 +321,22 @@ public class UiTests : SceneTest
     public void AFailALevelEnterAndAGoldSpendLogTheirEvents()
     {
         Launch();
-        FlurryLogger.Events.Clear();
         Gm.StartGame();
         Wait(1);
         string road = Gm.Car.curLevelSection.transform.root.name;
-        Gm.OnFail();
-        Wait(0.6f);
-        Assert.StartsWith("Endless_fail {road=" + road + ", circle=" + GameContext.Instance.level_circle + ", distance=", Assert.Single(FlurryLogger.Events));
+        string[] fail = Events(() => { Gm.OnFail(); Wait(0.6f); });
+        Assert.StartsWith("Endless_fail {road=" + road + ", circle=" + GameContext.Instance.level_circle + ", distance=", Assert.Single(fail));
 
         GameContext.Instance.gold_count = 100;
         UI.Show("PageSkin");
         NGUIHost.Click("skin_02_huan_02");
-        NGUIHost.Click("skin_02_jinbi");
-        Assert.Equal("Gold_Spent {id=car2}", FlurryLogger.Events.Last());
+        Assert.Equal("Gold_Spent {id=car2}", Events(() => NGUIHost.Click("skin_02_jinbi")).Last());
         Assert.Equal(0, GameContext.Instance.gold_count);
 
-        FlurryLogger.Events.Clear();
         jalriNor.Excel.ClassicLevel level = GameModel.Instance.GetClassicLevel(1);
-        Gm.StartChallengeLevel(level);
-        Assert.Equal(new[] { "Classic_first_enter {level=" + level.name + "}", "Classic_enter {level=" + level.name + "}" }, FlurryLogger.Events);
+        Assert.Equal(new[] { "Classic_first_enter {level=" + level.name + "}", "Classic_enter {level=" + level.name + "}" }, Events(() => Gm.StartChallengeLevel(level)));
         Wait(0.5f);
-        FlurryLogger.Events.Clear();
-        Gm.StartChallengeLevel(GameModel.Instance.GetClassicLevel(1));
-        Assert.Equal(new[] { "Classic_enter {level=" + level.name + "}" }, FlurryLogger.Events);
+        Assert.Equal(new[] { "Classic_enter {level=" + level.name + "}" }, Events(() => Gm.StartChallengeLevel(GameModel.Instance.GetClassicLevel(1))));
     }
 
     [Fact]
@@ -359,6 +358,8 @@ public class UiTests : SceneTest
         Assert.Equal("True", Program.Run("call GameManager.Car.IsPlaying"));
         Assert.Equal("ok", Program.Run("set GameContext.setting_music false"));
         Assert.False(GameContext.Instance.setting_music || Playing("m_bgm"));
+        Assert.Equal("ok", Program.Run("set GameContext.tail_config tail2"));
+        Assert.Equal("tail2", GameContext.Instance.tail_config);
 
         Assert.StartsWith("PageSkin", Program.Run("call UIManager.Show(\"PageSkin\")"));
         Assert.Equal("ok", Program.Run("click skin_02_huan_02"));

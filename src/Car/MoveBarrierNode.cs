@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Car
 {
 	/// <summary>
-	/// Keeps its item only to take its z position for the AI.
+	/// Keeps its item to take its z position and colour for the AI.
 	/// </summary>
 	public class MoveBarrierNode : BaseAINode
 	{

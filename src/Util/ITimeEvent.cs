@@ -7,10 +7,7 @@ namespace Util
     {
         bool IsCancel { get; }
         bool IsHandled { get; }
-        bool IsPause { get; }
         void Update();
         void Cancel();
-        void Pause();
-        void Resume();
     }
 }

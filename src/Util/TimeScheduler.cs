@@ -79,11 +79,10 @@ namespace Util
 
             public bool IsCancel { get; private set; }
             public bool IsHandled { get; private set; }
-            public bool IsPause { get; private set; }
 
             public void Update()
             {
-                if (IsPause || IsCancel || IsHandled)
+                if (IsCancel || IsHandled)
                 {
                     return;
                 }
@@ -118,16 +117,6 @@ namespace Util
                         onCancel();
                     }
                 }
-            }
-
-            public void Pause()
-            {
-                IsPause = true;
-            }
-
-            public void Resume()
-            {
-                IsPause = false;
             }
         }
     }

@@ -6,7 +6,7 @@ namespace Dreamteck.Splines
     public class Spline
     {
         // Hermite is the Catmull-Rom curve through the points; BSpline is the uniform cubic B-spline, pinned to the end points.
-        public enum Type { Hermite, BSpline, Bezier, Linear, CatmullRom = Hermite }
+        public enum Type { Hermite, BSpline, Bezier, Linear }
 
         public SplinePoint[] points = new SplinePoint[0];
         public Type type;

@@ -1,12 +1,9 @@
-// Stand-in for the Flurry analytics service (FlurryLogger): each event is logged as one line with its values and kept in Events
+// Stand-in for the Flurry analytics service (FlurryLogger): each event is logged as one line with its values
 using System.Collections.Generic;
 
 public class FlurryLogger
 {
     public static readonly FlurryLogger Instance = new FlurryLogger();
-
-    /// <summary>The last events, oldest first, e.g. "Classic_enter {level=3}".</summary>
-    public static readonly List<string> Events = new List<string>();
 
     static void Log(string name, params string[] keyValues)
     {
@@ -14,9 +11,6 @@ public class FlurryLogger
         for (int i = 0; i + 1 < keyValues.Length; i += 2)
             values.Add(keyValues[i] + "=" + keyValues[i + 1]);
         string line = name + " {" + string.Join(", ", values) + "}";
-        Events.Add(line);
-        if (Events.Count > 100)
-            Events.RemoveAt(0);
         UnityEngine.Debug.Log("[Flurry] " + line);
     }
 

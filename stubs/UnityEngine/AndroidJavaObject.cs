@@ -11,11 +11,7 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) => default(T);
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) => default(T);
-        public T Get<T>(string fieldName) => default(T);
-        public void Set<T>(string fieldName, T val) { }
         public T GetStatic<T>(string fieldName) => default(T);
-        public void SetStatic<T>(string fieldName, T val) { }
-        public IntPtr GetRawObject() => IntPtr.Zero;
         public void Dispose() { }
     }
 }

@@ -6,22 +6,14 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        LinuxPlayer = 13
     }
 
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "save");
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static string loadedLevelName { get; set; } = "";
     }
 }

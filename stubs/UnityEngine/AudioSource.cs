@@ -4,8 +4,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f;
+        public bool loop;
         private bool playing, paused;
         private float startedAt, pausedAt;
 
@@ -33,10 +33,6 @@ namespace UnityEngine
             paused = false;
             startedAt = Time.unscaledTime;
         }
-
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         public void Stop() => playing = paused = false;
 
         public void Pause()
@@ -45,15 +41,6 @@ namespace UnityEngine
             {
                 paused = true;
                 pausedAt = Time.unscaledTime;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (paused)
-            {
-                paused = false;
-                startedAt += Time.unscaledTime - pausedAt;
             }
         }
     }

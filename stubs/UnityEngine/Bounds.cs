@@ -8,32 +8,11 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
 
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            extents = size * 0.5f;
-        }
-
-        public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
-        public Vector3 min { get => center - extents; set => SetMinMax(value, max); }
-        public Vector3 max { get => center + extents; set => SetMinMax(min, value); }
-
         public void SetMinMax(Vector3 min, Vector3 max)
         {
             extents = (max - min) * 0.5f;
             center = min + extents;
         }
-
-        public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-        public void Expand(float amount) => extents += Vector3.one * (amount * 0.5f);
-        public void Expand(Vector3 amount) => extents += amount * 0.5f;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-        public Vector3 ClosestPoint(Vector3 p) => Vector3.Min(Vector3.Max(p, min), max);
-
-        public static bool operator ==(Bounds a, Bounds b) => a.center == b.center && a.extents == b.extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
         public bool Equals(Bounds o) => center.Equals(o.center) && extents.Equals(o.extents);
         public override bool Equals(object o) => o is Bounds b && Equals(b);
         public override int GetHashCode() => HashCode.Combine(center, extents);

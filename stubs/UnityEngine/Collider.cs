@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): Collider and BoxCollider (world boxes for EngineHost's trigger check; no forces)
+// Stand-in for the Unity engine (UnityEngine): Collider and BoxCollider (oriented world boxes for EngineHost's trigger check; no forces)
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Collider : Component
@@ -17,8 +19,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider : Collider
@@ -26,16 +26,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
-        public override Bounds bounds
-        {
-            get
-            {
-                WorldBox(out var min, out var max);
-                return new Bounds((min + max) * 0.5f, max - min);
-            }
-        }
-
-        internal void WorldBox(out Vector3 min, out Vector3 max)
+        internal void WorldBox(out Vector3 min, out Vector3 max, out Vector3[] axes)
         {
             var t = transform;
             var c = t.TransformPoint(center);
@@ -46,6 +37,30 @@ namespace UnityEngine
             var e = new Vector3(Abs(ax.x) + Abs(ay.x) + Abs(az.x), Abs(ax.y) + Abs(ay.y) + Abs(az.y), Abs(ax.z) + Abs(ay.z) + Abs(az.z));
             min = c - e;
             max = c + e;
+            axes = new[] { ax, ay, az };
+        }
+
+        /// <summary>
+        /// Whether two boxes, given as centres and half-axis vectors, overlap: no separating axis
+        /// among their faces and edge pairs, as Unity tests rotated boxes (a bounding-box test
+        /// alone widens a box turned on a curve).
+        /// </summary>
+        internal static bool Overlap(Vector3 ca, Vector3[] a, Vector3 cb, Vector3[] b)
+        {
+            var tests = new List<Vector3>(a);
+            tests.AddRange(b);
+            foreach (var u in a)
+                foreach (var v in b)
+                    tests.Add(Vector3.Cross(u, v));
+            foreach (var n in tests)
+            {
+                float r = 0f;
+                foreach (var h in a) r += Abs(Vector3.Dot(h, n));
+                foreach (var h in b) r += Abs(Vector3.Dot(h, n));
+                if (Abs(Vector3.Dot(cb - ca, n)) > r * 1.0001f)
+                    return false;
+            }
+            return true;
         }
 
         private static float Abs(float f)

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Component and Behaviour (enabled), members forwarded to the GameObject
-using System;
 
 namespace UnityEngine
 {
@@ -14,39 +13,14 @@ namespace UnityEngine
         public Renderer renderer => go.GetComponent<Renderer>();
         public Collider collider => go.GetComponent<Collider>();
 
-        public bool CompareTag(string t)
-        {
-            return go.tag == t;
-        }
-
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return go.GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return go.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -86,7 +60,5 @@ namespace UnityEngine
                     EngineHost.SyncBehaviour(mb);
             }
         }
-
-        public bool isActiveAndEnabled => enabledFlag && go != null && go.activeInHierarchy;
     }
 }

@@ -371,12 +371,12 @@ namespace UnityEngine
 
         private static void Triggers()
         {
-            var live = new List<(Collider c, Vector3 min, Vector3 max, Rigidbody rb)>();
+            var live = new List<(Collider c, Vector3 min, Vector3 max, Rigidbody rb, Vector3[] axes)>();
             foreach (var c in colliders)
                 if (!c.destroyed && c.enabled && c is BoxCollider box && c.go.activeInHierarchy)
                 {
-                    box.WorldBox(out var min, out var max);
-                    live.Add((c, min, max, c.attachedRigidbody));
+                    box.WorldBox(out var min, out var max, out var axes);
+                    live.Add((c, min, max, c.attachedRigidbody, axes));
                 }
             var now = new HashSet<long>();
             var fire = new List<(Collider, Collider)>();
@@ -388,7 +388,8 @@ namespace UnityEngine
                     var b = live[j];
                     if ((!a.c.isTrigger && !b.c.isTrigger) || (a.rb is null && b.rb is null) || ReferenceEquals(a.rb, b.rb) || ReferenceEquals(a.c.go, b.c.go))
                         continue;
-                    if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z)
+                    if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z
+                        || !BoxCollider.Overlap((a.min + a.max) * 0.5f, a.axes, (b.min + b.max) * 0.5f, b.axes))
                         continue;
                     int ia = a.c.GetInstanceID(), ib = b.c.GetInstanceID();
                     long key = ((long)Math.Min(ia, ib) << 32) | (uint)Math.Max(ia, ib);

@@ -72,11 +72,6 @@ namespace UnityEngine
                 SetFlags(t.go, state);
         }
 
-        public bool CompareTag(string t)
-        {
-            return tag == t;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));

@@ -4,10 +4,9 @@ namespace UnityEngine
     public static class Input
     {
         private static bool pressed;
-        private static int downFrame = -1, upFrame = -1;
+        private static int downFrame = -1;
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => 0;
 
         public static bool GetMouseButton(int button)
         {
@@ -19,26 +18,19 @@ namespace UnityEngine
             return button == 0 && downFrame == Time.frameCount;
         }
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && upFrame == Time.frameCount;
-        }
-
-        /// <summary>Host side: moves the pointer; a press or release shows as Down/Up during the next frame.</summary>
+        /// <summary>Host side: moves the pointer; a press shows as Down during the next frame.</summary>
         public static void SetPointer(Vector3 screenPos, bool down)
         {
             mousePosition = screenPos;
             if (down && !pressed)
                 downFrame = Time.frameCount + 1;
-            if (!down && pressed)
-                upFrame = Time.frameCount + 1;
             pressed = down;
         }
 
         internal static void Clear()
         {
             pressed = false;
-            downFrame = upFrame = -1;
+            downFrame = -1;
             mousePosition = Vector3.zero;
         }
     }

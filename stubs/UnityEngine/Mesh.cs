@@ -1,48 +1,32 @@
 // Stand-in for the Unity engine (UnityEngine): Mesh, vertex and triangle arrays with real normals and bounds recalculation
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector4[] tangents { get; set; } = new Vector4[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Vector2[] uv2 { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
         public Bounds bounds { get; set; }
-        public int subMeshCount { get; set; } = 1;
-        public int vertexCount => vertices.Length;
 
         internal Mesh Copy() => new Mesh
         {
-            name = name, vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), tangents = (Vector4[])tangents.Clone(),
-            uv = (Vector2[])uv.Clone(), uv2 = (Vector2[])uv2.Clone(), colors = (Color[])colors.Clone(), triangles = (int[])triangles.Clone(),
-            bounds = bounds, subMeshCount = subMeshCount
+            name = name, vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(),
+            uv = (Vector2[])uv.Clone(), colors = (Color[])colors.Clone(), triangles = (int[])triangles.Clone(),
+            bounds = bounds
         };
 
         public void Clear(bool keepVertexLayout = true)
         {
             vertices = new Vector3[0];
             normals = new Vector3[0];
-            tangents = new Vector4[0];
             uv = new Vector2[0];
-            uv2 = new Vector2[0];
             colors = new Color[0];
             triangles = new int[0];
             bounds = new Bounds();
         }
-
-        public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
-        public void SetTriangles(int[] t, int submesh) => triangles = (int[])t.Clone();
-        public void SetTriangles(List<int> t, int submesh) => triangles = t.ToArray();
-        public int[] GetTriangles(int submesh) => (int[])triangles.Clone();
-        public void SetUVs(int channel, List<Vector2> u) { if (channel == 0) uv = u.ToArray(); else uv2 = u.ToArray(); }
-        public void SetColors(List<Color> c) => colors = c.ToArray();
         public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
 
         public void RecalculateBounds()
         {

@@ -97,16 +97,6 @@ namespace UnityEngine
             return Cloner.Instantiate(original, null, false, true, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
-        {
-            return Cloner.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
@@ -115,11 +105,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
         }
 
         internal Object ShallowCopy()

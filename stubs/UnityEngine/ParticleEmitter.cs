@@ -3,9 +3,6 @@ namespace UnityEngine
 {
     public class ParticleEmitter : Component
     {
-        public bool emit = true, enabled = true;
-
-        public void Emit() { }
-        public void ClearParticles() { }
+        public bool emit = true;
     }
 }

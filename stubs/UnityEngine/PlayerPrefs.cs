@@ -91,17 +91,6 @@ namespace UnityEngine
             Set(key, value ?? "");
         }
 
-        public static void DeleteKey(string key)
-        {
-            dirty |= Data.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Data.Clear();
-            dirty = true;
-        }
-
         public static void Save()
         {
             if (data == null)

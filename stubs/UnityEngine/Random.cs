@@ -6,13 +6,9 @@ namespace UnityEngine
         private static System.Random rng = new System.Random();
 
         public static void InitState(int seed) => rng = new System.Random(seed);
-        public static int seed { set => InitState(value); }
         public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (max - min) * value;
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
-        public static Vector2 insideUnitCircle { get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; } }
         public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; } }
-        public static Vector3 onUnitSphere { get { Vector3 v; do v = insideUnitSphere; while (v.sqrMagnitude < 1e-4f); return v.normalized; } }
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 }

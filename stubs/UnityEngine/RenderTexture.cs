@@ -4,8 +4,6 @@ namespace UnityEngine
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
         Default = 7
     }
 
@@ -13,9 +11,6 @@ namespace UnityEngine
     {
         public int depth, antiAliasing = 1;
         public RenderTextureFormat format;
-        private bool created;
-
-        public static RenderTexture active;
 
         public RenderTexture() { }
 
@@ -26,11 +21,6 @@ namespace UnityEngine
             this.depth = depth;
             this.format = format;
         }
-
-        public bool Create() => created = true;
-        public bool IsCreated() => created;
-        public void Release() => created = false;
-        public static RenderTexture GetTemporary(int width, int height, int depth = 0) => new RenderTexture(width, height, depth);
-        public static void ReleaseTemporary(RenderTexture rt) { }
+        public void Release() { }
     }
 }

@@ -8,12 +8,8 @@ namespace UnityEngine
         private int ownerId;
 
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public bool receiveShadows = true;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
         public Material sharedMaterial
         {
@@ -24,8 +20,6 @@ namespace UnityEngine
                 m_Materials[0] = value;
             }
         }
-
-        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])value.Clone(); }
 
         public Material material
         {

@@ -26,7 +26,6 @@ namespace UnityEngine
         }
 
         public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
-        public byte[] bytes => data;
     }
 
     public static class Resources

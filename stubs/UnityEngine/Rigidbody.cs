@@ -4,6 +4,5 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
     }
 }

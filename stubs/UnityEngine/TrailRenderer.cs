@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public class TrailRenderer : Renderer
     {
-        public float time = 5f, startWidth = 1f, endWidth = 1f, minVertexDistance = 0.1f;
         public Color startColor = Color.white, endColor = Color.white;
-        public bool emitting = true, autodestruct;
-
-        public void Clear() { }
     }
 }

@@ -69,16 +69,6 @@ namespace UnityEngine
             return rotation * d;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return TransformPoint(v) - TransformPoint(Vector3.zero);
-        }
-
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
@@ -113,11 +103,6 @@ namespace UnityEngine
         public void LookAt(Vector3 worldPosition)
         {
             LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
         }
 
         public Transform parent
@@ -192,20 +177,6 @@ namespace UnityEngine
                 t = found;
             }
             return t;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var c in children.ToArray())
-                c.SetParent(null, true);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t is not null; t = t.parentT)
-                if (ReferenceEquals(t, p))
-                    return true;
-            return false;
         }
 
         public IEnumerator GetEnumerator()
