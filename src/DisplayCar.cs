@@ -21,9 +21,7 @@ public class DisplayCar : MonoBehaviour
             Destroy(car);
         carId = config.id;
         car = ResourcesMgr.Instance.LoadGo(Utils.GetCarPath(ColorState.BLUE, config));
-        car.transform.SetParent(transform);
-        car.transform.localPosition = Vector3.zero;
-        car.transform.localEulerAngles = Vector3.zero;
+        GameObjectHelper.SetParentZero(car.transform, transform);
         car.transform.localScale = Vector3.one;
         NGUITools.SetLayer(car, gameObject.layer);
     }

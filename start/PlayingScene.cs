@@ -120,6 +120,23 @@ public static class PlayingScene
         new GameObject("_MainLoadingHelper").AddComponent<MainLoadingHelper>();
     }
 
+    /// <summary>
+    /// The launch after Build(.., true): frames until the loader has finished, 20 seconds at most,
+    /// each followed by the loading page's progress if asked for. True once it has finished.
+    /// </summary>
+    public static bool Launch(Action<float> progress = null)
+    {
+        UISlider slider = null;
+        for (int frame = 0; frame < 60 * 20 && !MainLoadingHelper.Instance.isLoadingFinished; frame++)
+        {
+            EngineHost.Frame();
+            if (progress == null) continue;
+            slider = slider ?? UIManager.Instance.GetPage<FixedLoadingPage>().gameObject.GetComponentInChildren<UISlider>(true);
+            progress(slider.value);
+        }
+        return MainLoadingHelper.Instance.isLoadingFinished;
+    }
+
     static T Mode<T>(string name) where T : MonoBehaviour
     {
         return new GameObject(name).AddComponent<T>();

@@ -46,22 +46,17 @@ public static class Program
         return 0;
     }
 
-    /// <summary>
-    /// Runs frames until the loader has finished, printing the loading page's progress as it grows.
-    /// </summary>
+    /// <summary>The launch, printing the loading page's progress as it grows.</summary>
     static void Launch()
     {
         int shown = -1;
-        UISlider slider = null;
-        for (int frame = 0; frame < 60 * 20 && !Game.MainLoadingHelper.Instance.isLoadingFinished; frame++)
+        PlayingScene.Launch(value =>
         {
-            EngineHost.Frame();
-            slider = slider ?? UIManager.Instance.GetPage<FixedLoadingPage>().GetComponentInChildren<UISlider>();
-            int percent = (int)(slider.value * 100);
+            int percent = (int)(value * 100);
             if (percent / 10 > shown / 10)
                 Console.WriteLine("loading " + percent + "%");
             shown = Math.Max(shown, percent);
-        }
+        });
         Console.WriteLine("loaded");
     }
 
@@ -129,10 +124,27 @@ public static class Program
     public static object Eval(string expr, out bool isVoid)
     {
         List<string> parts = Split(expr.Trim(), '.');
-        Type type = FindType(parts[0]);
+        return Walk(parts, parts.Count, out _, out isVoid);
+    }
+
+    static void Assign(string expr, string valueText)
+    {
+        List<string> parts = Split(expr.Trim(), '.');
+        object target = Walk(parts, parts.Count - 1, out Type type, out _);
+        string name = parts[parts.Count - 1];
+        target = Holder(type, target, name);
+        MemberInfo m = Lookup(type, name);
+        if (m is FieldInfo f) f.SetValue(target, Arg(valueText, f.FieldType));
+        else ((PropertyInfo)m).SetValue(target, Arg(valueText, ((PropertyInfo)m).PropertyType));
+    }
+
+    /// <summary>The value of parts[0].parts[1]...parts[end - 1], and its type (the named type for parts[0] alone).</summary>
+    static object Walk(List<string> parts, int end, out Type type, out bool isVoid)
+    {
+        type = FindType(parts[0]);
         object target = null;
         isVoid = false;
-        for (int i = 1; i < parts.Count; i++)
+        for (int i = 1; i < end; i++)
         {
             if (i > 1 && target == null) throw new Exception(string.Join(".", parts.Take(i)) + " is null");
             target = Member(ref type, target, parts[i], out isVoid);
@@ -140,18 +152,9 @@ public static class Program
         return target;
     }
 
-    static void Assign(string expr, string valueText)
+    static MemberInfo Lookup(Type type, string name)
     {
-        List<string> parts = Split(expr.Trim(), '.');
-        Type type = FindType(parts[0]);
-        object target = null;
-        for (int i = 1; i < parts.Count - 1; i++)
-            target = Member(ref type, target, parts[i], out _);
-        string name = parts[parts.Count - 1];
-        target = Holder(type, target, name);
-        MemberInfo m = type.GetMember(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)[0];
-        if (m is FieldInfo f) f.SetValue(target, Arg(valueText, f.FieldType));
-        else ((PropertyInfo)m).SetValue(target, Arg(valueText, ((PropertyInfo)m).PropertyType));
+        return type.GetMember(name, All).FirstOrDefault() ?? throw new Exception("no member " + name + " on " + type.Name);
     }
 
     static Type FindType(string name)
@@ -185,7 +188,7 @@ public static class Program
         object result;
         if (paren < 0)
         {
-            MemberInfo m = type.GetMember(name, All).FirstOrDefault() ?? throw new Exception("no member " + name + " on " + type.Name);
+            MemberInfo m = Lookup(type, name);
             result = m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
         }
         else

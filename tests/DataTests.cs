@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using jalriNor.Excel;
 using UnityEngine;
 using Xunit;
@@ -11,12 +10,6 @@ using Zenritix.Utils;
 public class DataTests : SceneTest
 {
     static GameModel Model => GameModel.Instance;
-
-    static T Row<T>(Func<T, bool> which)
-    {
-        // A new Model reads the file as the next start of the program would.
-        return new GameModel.Model().SelectAll<T>().Single(which);
-    }
 
     [Fact]
     public void TheDataIsThereOnAFirstStart()
@@ -42,9 +35,7 @@ public class DataTests : SceneTest
     public void CheckCarMarksUnlockedCarsAsSeen()
     {
         Launch();
-        CarConfig car = Model.GetCar("car2");
-        car.unlock = true;
-        Model.model.Update(car);
+        Unlock("car2");
         Assert.True(Model.HasCarUncheck());
         Model.CheckCar();
         Assert.False(Model.HasCarUncheck());
@@ -74,9 +65,7 @@ public class DataTests : SceneTest
     public void AChangedUpgradeValueReachesAStoredRowAndItsStateStays()
     {
         Launch();
-        CarConfig car = Model.GetCar("car2");
-        car.unlock = true;
-        Model.model.Update(car);
+        Unlock("car2");
 
         string root = Resources.Root;
         string copy = Path.Combine(dataDir, "Resources");
@@ -111,9 +100,7 @@ public class DataTests : SceneTest
         GameContext.Instance.car_config = "car2";
         GameContext.Instance.setting_music = false;
         GameContext.Instance.endless_best_score = 7;
-        CarConfig car = Model.GetCar("car2");
-        car.unlock = true;
-        Model.model.Update(car);
+        Unlock("car2");
 
         Launch();
         Assert.Equal(42, GameContext.Instance.gold_count);

@@ -11,11 +11,7 @@ public class LaunchTests : SceneTest
     {
         PlayingScene.Build(dataDir, true);
         float progress = 0;
-        for (int i = 0; i < 1200 && !Game.MainLoadingHelper.Instance.isLoadingFinished; i++)
-        {
-            EngineHost.Frame();
-            progress = Mathf.Max(progress, UIManager.Instance.GetPage<FixedLoadingPage>().gameObject.GetComponentInChildren<UISlider>(true).value);
-        }
+        PlayingScene.Launch(value => progress = Mathf.Max(progress, value));
         Assert.True(progress > 0.5f);
         Assert.Equal("PageMain", UIManager.Instance.CurrentPage.name);
         GameManager game = GameManager.Instance;

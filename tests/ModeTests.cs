@@ -10,19 +10,6 @@ using Zenritix.Unity.UI;
 /// <summary>Issue 12 jobs 9-13: fail and revive, pause, classic levels, the race, the way home.</summary>
 public class ModeTests : SceneTest
 {
-    static bool IsOpen(string form)
-    {
-        BaseUIForm f = UIManager.Instance.GetPage(form);
-        return f != null && f.gameObject.activeSelf;
-    }
-
-    static void RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-            EngineHost.Frame();
-        Assert.True(done());
-    }
-
     static bool MusicOn
     {
         get { return SoundManager.Instance.transform.Find(SoundURL.BGM_MAIN).GetComponent<AudioSource>().isPlaying; }

@@ -5,7 +5,6 @@ using System.Reflection;
 using Control;
 using Dreamteck.Splines;
 using jalriNor.Unity.GameObjects;
-using game.mode;
 using UnityEngine;
 using Xunit;
 using Zenritix.Unity.GameObjects;
@@ -20,13 +19,14 @@ public abstract class RoadSceneTest : SceneTest
     protected void StartOn(string section, bool empty)
     {
         Launch();
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/Level/" + section);
         if (empty)
+        {
+            LevelSection prefab = Resources.Load<GameObject>("Prefabs/Level/" + section).GetComponentInChildren<LevelSection>(true);
             foreach (FieldInfo f in typeof(LevelSection).GetFields())
                 if (f.Name.StartsWith("list"))
-                    ((IList)f.GetValue(prefab.GetComponentInChildren<LevelSection>(true))).Clear();
-        EndlessModeController.Instance.levelPrefabs = new[] { prefab };
-        Game.ChangeGameMode(EndlessModeController.Instance);
+                    ((IList)f.GetValue(prefab)).Clear();
+        }
+        OnlySection(section);
         Game.StartGame();
     }
 
@@ -45,9 +45,7 @@ public abstract class RoadSceneTest : SceneTest
 
     protected static void DriveTo(float distance)
     {
-        for (int i = 0; i < 3000 && Car.follower.curDistance < distance; i++)
-            EngineHost.Frame();
-        Assert.True(Car.follower.curDistance >= distance);
+        RunUntil(() => Car.follower.curDistance >= distance, 50);
     }
 }
 
@@ -65,8 +63,7 @@ public class RunTests : RoadSceneTest
         Assert.InRange(Car.follower.curDistance, 55, 70);
         Assert.True((Car.transform.position - new Vector3(0, 0, Car.follower.curDistance)).magnitude < 0.01f);
 
-        for (int i = 0; i < 1200 && Car.curLevelSection != next; i++)
-            EngineHost.Frame();
+        RunUntil(() => Car.curLevelSection == next, 20);
         Assert.Same(next, Car.curLevelSection);
         float speed = Car.follower.speed;
         Assert.False(Car.follower.autoFollow);
@@ -230,9 +227,7 @@ public class RunTests : RoadSceneTest
         Wait(1);
         Game.StartGame();
         DriveTo(200);
-        for (int i = 0; i < 60 && !Car.behavior.isJump; i++)
-            EngineHost.Frame();
-        Assert.True(Car.behavior.isJump);
+        RunUntil(() => Car.behavior.isJump, 1);
         Assert.Equal(ColorState.YELLOW, Car.apperance.ColorState);
         Assert.Equal(0, Game.currentGameMode.Score);
         Wait(1);

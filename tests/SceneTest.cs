@@ -1,8 +1,12 @@
 using System;
 using System.IO;
-using Game;
+using System.Linq;
+using Control;
+using game.mode;
+using jalriNor.Excel;
 using UnityEngine;
 using Xunit;
+using Zenritix.Unity.UI;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -24,14 +28,57 @@ public abstract class SceneTest : IDisposable
     protected void Launch()
     {
         PlayingScene.Build(dataDir, true);
-        for (int i = 0; i < 60 * 20 && !MainLoadingHelper.Instance.isLoadingFinished; i++)
-            EngineHost.Frame();
-        Assert.True(MainLoadingHelper.Instance.isLoadingFinished);
+        Assert.True(PlayingScene.Launch());
     }
 
     protected static void Wait(float seconds)
     {
         EngineHost.Run(seconds);
+    }
+
+    /// <summary>Frames until done, which must come within the seconds given.</summary>
+    protected static void RunUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++)
+            EngineHost.Frame();
+        Assert.True(done());
+    }
+
+    protected static bool IsOpen(string form)
+    {
+        BaseUIForm f = UIManager.Instance.GetPage(form);
+        return f != null && !f.IsClose();
+    }
+
+    /// <summary>The endless mode entered again (as ReturnHome does) on that one section view.</summary>
+    protected static void OnlySection(string name)
+    {
+        EndlessModeController.Instance.levelPrefabs = new[] { Resources.Load<GameObject>("Prefabs/Level/" + name) };
+        GameManager.Instance.ChangeGameMode(EndlessModeController.Instance);
+    }
+
+    /// <summary>The unlock a purchase or a counter leaves in the row.</summary>
+    protected static void Unlock(string carId, string roadTailId = null)
+    {
+        GameModel model = GameModel.Instance;
+        if (carId != null)
+        {
+            CarConfig car = model.GetCar(carId);
+            car.unlock = true;
+            model.model.Update(car);
+        }
+        if (roadTailId != null)
+        {
+            RoadTailConfig rt = model.model.SelectAll<RoadTailConfig>().Single(r => r.id == roadTailId);
+            rt.unlock = true;
+            model.model.Update(rt);
+        }
+    }
+
+    /// <summary>The saved row, read by a new Model as the next start of the program would.</summary>
+    protected static T Row<T>(Func<T, bool> which)
+    {
+        return new GameModel.Model().SelectAll<T>().Single(which);
     }
 
     public void Dispose()

@@ -34,23 +34,6 @@ public class ShopTests : SceneTest
         return NGUIHost.FindActive(name).GetComponent<UILabel>().text;
     }
 
-    // The unlock a purchase or a counter leaves in the row.
-    static void Unlock(string carId, string roadTailId = null)
-    {
-        if (carId != null)
-        {
-            CarConfig car = Model.GetCar(carId);
-            car.unlock = true;
-            Model.model.Update(car);
-        }
-        if (roadTailId != null)
-        {
-            RoadTailConfig rt = Model.model.SelectAll<RoadTailConfig>().Single(r => r.id == roadTailId);
-            rt.unlock = true;
-            Model.model.Update(rt);
-        }
-    }
-
     static string DisplayedCar()
     {
         return NGUIHost.FindActive("container_car").transform.GetChild(0).name;
@@ -134,7 +117,7 @@ public class ShopTests : SceneTest
         Assert.Equal("100", Label("label_skin_02_shiyong"));
         Click("skin_02_jinbi");
         Assert.Equal(200, GameContext.Instance.gold_count);
-        Assert.True(new GameModel.Model().SelectAll<CarConfig>().Single(c => c.id == "car2").unlock);
+        Assert.True(Row<CarConfig>(c => c.id == "car2").unlock);
         Assert.Equal("DlgNewSkinUnlock", UIManager.Instance.CurrentPage.name);
         Assert.Equal("car2", Label("label_skin"));
         Assert.True(Shown("skin_02_shiyong"));
@@ -143,7 +126,7 @@ public class ShopTests : SceneTest
         Click("skin_02_huan_02");
         Click("skin_02_jinbi");
         Assert.Equal(0, GameContext.Instance.gold_count);
-        RoadTailConfig bought = new GameModel.Model().SelectAll<RoadTailConfig>().Single(r => r.id == "roadTail2");
+        RoadTailConfig bought = Row<RoadTailConfig>(r => r.id == "roadTail2");
         Assert.True(bought.unlock && bought.isCheck);
         Assert.Equal("roadTail2", Label("label_skin"));
     }
@@ -188,7 +171,7 @@ public class ShopTests : SceneTest
         GameContext.Instance.level_finish_count = 2;
         Assert.False(Model.GetCar("car3").unlock);
         GameContext.Instance.level_finish_count = 3;
-        Assert.True(new GameModel.Model().SelectAll<CarConfig>().Single(c => c.id == "car3").unlock);
+        Assert.True(Row<CarConfig>(c => c.id == "car3").unlock);
         GameContext.Instance.level_finish_count = 4;
 
         Assert.True(RewardManager.Instance.ShowRewardDelay());

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using brinenor.ui;
 using Control;
-using game.mode;
 using UI.UIForms;
 using UnityEngine;
 using Util;
@@ -17,12 +16,6 @@ public class UiTests : SceneTest
 {
     static UIManager UI => UIManager.Instance;
     static GameManager Gm => GameManager.Instance;
-
-    static bool Open(string form)
-    {
-        BaseUIForm f = UI.GetPage(form);
-        return f != null && !f.IsClose();
-    }
 
     static bool Playing(string sound)
     {
@@ -46,61 +39,47 @@ public class UiTests : SceneTest
         return Log(action).Split('\n').Where(l => l.StartsWith("[Flurry] ")).Select(l => l.Substring(9).TrimEnd('\r')).ToArray();
     }
 
-    static void WaitFor(Func<bool> done, float seconds = 15)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-            EngineHost.Frame();
-        Assert.True(done());
-    }
-
-    // The endless mode entered again (as ReturnHome does) on one section view only.
-    static void OnlySection(string name)
-    {
-        EndlessModeController.Instance.levelPrefabs = new[] { Resources.Load<GameObject>("Prefabs/Level/" + name) };
-        Gm.ChangeGameMode(EndlessModeController.Instance);
-    }
-
     [Fact]
     public void PagesReplacePagesDialoguesStackAboveAndFixedFormsStayOutside()
     {
         Launch();
         BaseUIForm main = UI.CurrentPage;
         PageSkin skin = UI.Show<PageSkin>("PageSkin");
-        Assert.False(Open("PageMain"));
+        Assert.False(IsOpen("PageMain"));
         Assert.Same(skin, UI.CurrentPage);
         Assert.Same(main, skin.LastPage);
-        Assert.True(Open("FixedSkinNavi") && Open("FixedCoin") && Open("FixedBtnBack"));
+        Assert.True(IsOpen("FixedSkinNavi") && IsOpen("FixedCoin") && IsOpen("FixedBtnBack"));
 
         BaseUIForm unlock = UI.Show("DlgNewSkinUnlock");
-        Assert.True(Open("PageSkin"));
-        Assert.False(Open("FixedSkinNavi")); // PageSkin.OnBack
+        Assert.True(IsOpen("PageSkin"));
+        Assert.False(IsOpen("FixedSkinNavi")); // PageSkin.OnBack
         Assert.Same(unlock, UI.CurrentPage);
         BaseUIForm pause = UI.Show("DlgPause");
-        Assert.False(Open("DlgNewSkinUnlock"));
+        Assert.False(IsOpen("DlgNewSkinUnlock"));
         Assert.Same(skin, pause.LastPage);
 
         BaseUIForm challenge = UI.Show("PageChallenge");
-        Assert.False(Open("DlgPause") || Open("PageSkin"));
+        Assert.False(IsOpen("DlgPause") || IsOpen("PageSkin"));
         Assert.Same(skin, challenge.LastPage);
         UI.Show("FixedBtnPause");
         Assert.Same(challenge, UI.CurrentPage);
 
         UI.Last();
-        Assert.False(Open("PageChallenge"));
-        Assert.True(Open("PageSkin") && Open("FixedSkinNavi"));
+        Assert.False(IsOpen("PageChallenge"));
+        Assert.True(IsOpen("PageSkin") && IsOpen("FixedSkinNavi"));
         Assert.Same(skin, UI.CurrentPage);
         UI.Close("FixedCoin");
-        Assert.False(Open("FixedCoin"));
-        Assert.True(Open("FixedBtnBack"));
+        Assert.False(IsOpen("FixedCoin"));
+        Assert.True(IsOpen("FixedBtnBack"));
 
         Game.GlobalData.Instance.frozeClick = true;
         UI.CloseAll();
         Assert.Null(UI.CurrentPage);
         Assert.False(Game.GlobalData.Instance.frozeClick);
-        Assert.False(Open("PageSkin") || Open("FixedBtnBack") || Open("FixedBtnPause"));
+        Assert.False(IsOpen("PageSkin") || IsOpen("FixedBtnBack") || IsOpen("FixedBtnPause"));
         UI.Show("PageMain");
         UI.Last(); // no page before it: stays
-        Assert.True(Open("PageMain"));
+        Assert.True(IsOpen("PageMain"));
     }
 
     [Fact]
@@ -132,7 +111,7 @@ public class UiTests : SceneTest
         UISlider slider = page.gameObject.GetComponentInChildren<UISlider>(true);
         bool shownAtStart = false, closedAtEnd = false;
         int finished = 0;
-        page.Transit(() => shownAtStart = !page.IsClose() && !Open("PageMain"), () =>
+        page.Transit(() => shownAtStart = !page.IsClose() && !IsOpen("PageMain"), () =>
         {
             finished++;
             closedAtEnd = page.IsClose() && slider.value == 1;
@@ -192,10 +171,10 @@ public class UiTests : SceneTest
         Gm.StartGame();
         Assert.True(Playing("m_bgm") && Playing("fx_start1"));
 
-        WaitFor(() => GameContext.Instance.level_score == 1); // the blue bucket at 40
+        RunUntil(() => GameContext.Instance.level_score == 1, 15); // the blue bucket at 40
         Assert.True(Playing("fx_blue1"));
         GameContext.Instance.setting_sound = false;
-        WaitFor(() => GameContext.Instance.level_score == 2); // gas at 55, bucket at 70
+        RunUntil(() => GameContext.Instance.level_score == 2, 15); // gas at 55, bucket at 70
         Assert.False(Playing("fx_blue2") || Playing("fx_little_speedup"));
 
         GameContext.Instance.setting_music = false;
@@ -221,9 +200,9 @@ public class UiTests : SceneTest
         UI.Show("FixedTutor");
         Assert.True(NGUIHost.Click("tutor_bg"));
         Assert.Equal("PageInGameEndless", UI.CurrentPage.name);
-        Assert.False(Open("FixedTutor"));
+        Assert.False(IsOpen("FixedTutor"));
         Assert.True(Gm.Car.IsPlaying);
-        WaitFor(() => Gm.Car.follower.curDistance > 45);
+        RunUntil(() => Gm.Car.follower.curDistance > 45, 15);
         Assert.Equal(GameConfig.MAX_POS, arrow.transform.localPosition); // the car hit it
 
         Gm.OnFail();
@@ -247,7 +226,7 @@ public class UiTests : SceneTest
             Assert.Equal("PageMain", UI.CurrentPage.name);
 
             Gm.StartGame();
-            WaitFor(() => Gm.Car.curLevelSection != first, 20);
+            RunUntil(() => Gm.Car.curLevelSection != first, 20);
             Assert.Equal(Gm.Car.curLevelSection.transform.root.name.Replace("(Clone)", ""), label.text);
         }
         finally

@@ -6,22 +6,8 @@ namespace Level
     /// Road block layouts from Config/BlockMap: entry i blocks the slots i and i+1 of the six across
     /// the road.
     /// </summary>
-    public class BlockManager
+    public class BlockManager : jalriNor.Cs.Singleton<BlockManager>
     {
-        private static BlockManager instance;
-
-        public static BlockManager Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new BlockManager();
-                }
-                return instance;
-            }
-        }
-
         private List<DecorMap> layouts = DecorMap.Load("Config/BlockMap");
 
         public DecorMap Get(int midIdx)

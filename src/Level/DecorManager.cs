@@ -5,25 +5,11 @@ namespace Level
     /// <summary>
     /// The decor maps of each lane type, from Config/DecorMap ({ "L3": [maps], "L4": [maps] }).
     /// </summary>
-    public class DecorManager
+    public class DecorManager : jalriNor.Cs.Singleton<DecorManager>
     {
-        private static DecorManager instance;
-
-        public static DecorManager Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new DecorManager();
-                }
-                return instance;
-            }
-        }
-
         private Dictionary<LevelSection.LaneType, List<DecorMap>> maps = new Dictionary<LevelSection.LaneType, List<DecorMap>>();
 
-        private DecorManager()
+        public DecorManager()
         {
             maps[LevelSection.LaneType.L3] = DecorMap.Load("Config/DecorMap", "L3");
             maps[LevelSection.LaneType.L4] = DecorMap.Load("Config/DecorMap", "L4");

@@ -227,20 +227,24 @@ namespace DG.Tweening
 
         public static Tweener DOFieldOfView(this Camera target, float endValue, float duration)
         {
-            float from = 0f;
-            return new Tweener(target, duration, () => from = target.fieldOfView, k => target.fieldOfView = from + (endValue - from) * k);
+            return To(target, duration, () => target.fieldOfView, v => target.fieldOfView = v, endValue);
         }
 
         public static Tweener DOFloat(this Material target, float endValue, string property, float duration)
         {
-            float from = 0f;
-            return new Tweener(target, duration, () => from = target.GetFloat(property), k => target.SetFloat(property, from + (endValue - from) * k));
+            return To(target, duration, () => target.GetFloat(property), v => target.SetFloat(property, v), endValue);
         }
 
         public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
+            return To(target, duration, () => target.volume, v => target.volume = v, endValue);
+        }
+
+        // A float from its value when the tween starts to endValue.
+        static Tweener To(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float endValue)
+        {
             float from = 0f;
-            return new Tweener(target, duration, () => from = target.volume, k => target.volume = from + (endValue - from) * k);
+            return new Tweener(target, duration, () => from = get(), k => set(from + (endValue - from) * k));
         }
     }
 }

@@ -55,9 +55,6 @@ public class UIEventListener : MonoBehaviour
 
     public static UIEventListener Get(GameObject go)
     {
-        var listener = go.GetComponent<UIEventListener>();
-        if (listener == null)
-            listener = go.AddComponent<UIEventListener>();
-        return listener;
+        return go.AddMissingComponent<UIEventListener>();
     }
 }

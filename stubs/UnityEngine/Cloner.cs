@@ -12,8 +12,10 @@ namespace UnityEngine
         private const BindingFlags Fields = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         private static readonly object Skip = new object();
         private static readonly Assembly engine = typeof(Object).Assembly;
+        private static readonly Dictionary<Type, FieldInfo[]> copied = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, bool setPose, Vector3 pos, Quaternion rot)
+        /// <summary>A copy of original's object and hierarchy, placed at (pos, rot) if setPose, else at the original's world pose.</summary>
+        internal static Object Instantiate(Object original, bool setPose, Vector3 pos, Quaternion rot)
         {
             if (original is null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -34,22 +36,8 @@ namespace UnityEngine
                     ((Behaviour)d).enabledFlag = b.enabledFlag;
             }
             root.name = src.name + "(Clone)";
-            var t = root.transform;
-            if (parent is not null)
-            {
-                t.parentT = parent;
-                parent.children.Add(t);
-            }
-            if (setPose)
-            {
-                t.position = pos;
-                t.rotation = rot;
-            }
-            else if (parent is null || worldStays)
-            {
-                t.position = src.transform.position;
-                t.rotation = src.transform.rotation;
-            }
+            root.transform.position = setPose ? pos : src.transform.position;
+            root.transform.rotation = setPose ? rot : src.transform.rotation;
             EngineHost.SyncTree(root);
             return original is Component c ? (Object)map[c] : root;
         }
@@ -73,40 +61,44 @@ namespace UnityEngine
                 pairs.Add((c, d));
             }
             foreach (var child in st.children)
-            {
-                if (child.go.destroyed)
-                    continue;
-                var ct = CopyTree(child.go, map, pairs).transform;
-                ct.parentT = t;
-                t.children.Add(ct);
-            }
+                if (!child.go.destroyed)
+                    CopyTree(child.go, map, pairs).transform.Link(t);
             return g;
         }
 
+        // The fields a copy carries, most derived type first (looked up once per type: Instantiate runs during play).
         // Game types copy what Unity serializes; the stand-ins' own types (this assembly) copy all their state but delegates.
-        private static void CopyFields(object src, object dst, Dictionary<object, object> map)
+        private static FieldInfo[] CopiedFields(Type type)
         {
-            for (var t = src.GetType(); t != null && t != typeof(object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (copied.TryGetValue(type, out var fields))
+                return fields;
+            var list = new List<FieldInfo>();
+            for (var t = type; t != null && t != typeof(object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 bool all = t.Assembly == engine;
                 foreach (var f in t.GetFields(Fields))
-                {
-                    if (all ? typeof(Delegate).IsAssignableFrom(f.FieldType) : !IsSerialized(f))
-                        continue;
-                    var v = Copy(f.GetValue(src), map);
-                    if (v != Skip)
-                        f.SetValue(dst, v);
-                }
+                    if (all ? !typeof(Delegate).IsAssignableFrom(f.FieldType) : IsSerialized(f))
+                        list.Add(f);
+            }
+            return copied[type] = list.ToArray();
+        }
+
+        private static void CopyFields(object src, object dst, Dictionary<object, object> map)
+        {
+            foreach (var f in CopiedFields(src.GetType()))
+            {
+                var v = Copy(f.GetValue(src), map);
+                if (v != Skip)
+                    f.SetValue(dst, v);
             }
         }
 
-        // Unity's serializer never leaves a serialized array, list or [Serializable] object null on a new component.
+        // Unity's serializer never leaves a serialized array, list or [Serializable] object null on a new component (the game's fields; the stand-ins initialise their own).
         internal static void InitSerialized(object c)
         {
-            for (var t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
-                foreach (var f in t.GetFields(Fields))
-                    if (f.DeclaringType == t && IsSerialized(f) && f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string))
-                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType, true));
+            foreach (var f in CopiedFields(c.GetType()))
+                if (f.DeclaringType.Assembly != engine && f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string))
+                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType, true));
         }
 
         internal static bool IsSerialized(FieldInfo f)

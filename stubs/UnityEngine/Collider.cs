@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Collider and BoxCollider (oriented world boxes for EngineHost's trigger check; no forces)
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Collider : Component
@@ -34,7 +32,7 @@ namespace UnityEngine
             var ax = t.TransformPoint(center + new Vector3(h.x, 0f, 0f)) - c;
             var ay = t.TransformPoint(center + new Vector3(0f, h.y, 0f)) - c;
             var az = t.TransformPoint(center + new Vector3(0f, 0f, h.z)) - c;
-            var e = new Vector3(Abs(ax.x) + Abs(ay.x) + Abs(az.x), Abs(ax.y) + Abs(ay.y) + Abs(az.y), Abs(ax.z) + Abs(ay.z) + Abs(az.z));
+            var e = new Vector3(Mathf.Abs(ax.x) + Mathf.Abs(ay.x) + Mathf.Abs(az.x), Mathf.Abs(ax.y) + Mathf.Abs(ay.y) + Mathf.Abs(az.y), Mathf.Abs(ax.z) + Mathf.Abs(ay.z) + Mathf.Abs(az.z));
             min = c - e;
             max = c + e;
             axes = new[] { ax, ay, az };
@@ -47,25 +45,27 @@ namespace UnityEngine
         /// </summary>
         internal static bool Overlap(Vector3 ca, Vector3[] a, Vector3 cb, Vector3[] b)
         {
-            var tests = new List<Vector3>(a);
-            tests.AddRange(b);
+            var d = cb - ca;
+            foreach (var n in a)
+                if (Separates(n, d, a, b))
+                    return false;
+            foreach (var n in b)
+                if (Separates(n, d, a, b))
+                    return false;
             foreach (var u in a)
                 foreach (var v in b)
-                    tests.Add(Vector3.Cross(u, v));
-            foreach (var n in tests)
-            {
-                float r = 0f;
-                foreach (var h in a) r += Abs(Vector3.Dot(h, n));
-                foreach (var h in b) r += Abs(Vector3.Dot(h, n));
-                if (Abs(Vector3.Dot(cb - ca, n)) > r * 1.0001f)
-                    return false;
-            }
+                    if (Separates(Vector3.Cross(u, v), d, a, b))
+                        return false;
             return true;
         }
 
-        private static float Abs(float f)
+        // Whether the boxes' shadows on n, centres d apart, do not meet.
+        private static bool Separates(Vector3 n, Vector3 d, Vector3[] a, Vector3[] b)
         {
-            return f < 0f ? -f : f;
+            float r = 0f;
+            foreach (var h in a) r += Mathf.Abs(Vector3.Dot(h, n));
+            foreach (var h in b) r += Mathf.Abs(Vector3.Dot(h, n));
+            return Mathf.Abs(Vector3.Dot(d, n)) > r * 1.0001f;
         }
     }
 }

@@ -16,7 +16,9 @@ namespace UnityEngine
         private static readonly HashSet<Object> queued = new HashSet<Object>(ReferenceEqualityComparer.Instance);
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly Dictionary<(Type, string, bool), MethodInfo> messages = new Dictionary<(Type, string, bool), MethodInfo>();
-        private static HashSet<long> contacts = new HashSet<long>();
+        private static HashSet<long> contacts = new HashSet<long>(), touching = new HashSet<long>();
+        private static readonly List<(Collider c, Vector3 min, Vector3 max, Rigidbody rb, Vector3[] axes)> live = new List<(Collider, Vector3, Vector3, Rigidbody, Vector3[])>();
+        private static readonly List<(Collider, Collider)> fire = new List<(Collider, Collider)>();
         private static double frameTime, fixedTime;
         private static int fixedCount;
         private static bool inFrame;
@@ -136,7 +138,7 @@ namespace UnityEngine
             return m;
         }
 
-        internal static object Send(MonoBehaviour b, string name, Collider other = null)
+        private static object Send(MonoBehaviour b, string name, Collider other = null)
         {
             var m = Message(b.GetType(), name, other is not null);
             if (m == null)
@@ -150,6 +152,14 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException ?? e);
                 return null;
             }
+        }
+
+        /// <summary>Sends a message to every live script on the object (SendMessage, OnTriggerEnter).</summary>
+        internal static void SendAll(GameObject g, string name, Collider other = null)
+        {
+            foreach (var c in g.components.ToArray())
+                if (c is MonoBehaviour mb && !mb.destroyed)
+                    Send(mb, name, other);
         }
 
         private static void Each(string name)
@@ -203,7 +213,7 @@ namespace UnityEngine
             {
                 b.onEnabled = false;
                 if (!g.activeInHierarchy)
-                    StopCoroutines(b, null);
+                    StopCoroutines(b);
                 Send(b, "OnDisable");
             }
         }
@@ -230,10 +240,7 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 Kill(g);
-                var p = g.transform.parentT;
-                if (p is not null)
-                    p.children.Remove(g.transform);
-                g.transform.parentT = null;
+                g.transform.Link(null);
             }
             else if (o is Transform)
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
@@ -269,7 +276,7 @@ namespace UnityEngine
                     b.onEnabled = false;
                     Send(b, "OnDisable");
                 }
-                StopCoroutines(b, null);
+                StopCoroutines(b);
                 if (b.awoken)
                     Send(b, "OnDestroy");
             }
@@ -291,10 +298,10 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour b, IEnumerator routine)
+        private static void StopCoroutines(MonoBehaviour b)
         {
             foreach (var c in coroutines)
-                if (ReferenceEquals(c.owner, b) && (routine == null || ReferenceEquals(c.routine, routine)))
+                if (ReferenceEquals(c.owner, b))
                     c.done = true;
         }
 
@@ -369,17 +376,18 @@ namespace UnityEngine
             }
         }
 
+        // Runs every fixed step: the buffers are kept between steps; touching becomes contacts, the old contacts the next touching.
         private static void Triggers()
         {
-            var live = new List<(Collider c, Vector3 min, Vector3 max, Rigidbody rb, Vector3[] axes)>();
+            live.Clear();
+            touching.Clear();
+            fire.Clear();
             foreach (var c in colliders)
                 if (!c.destroyed && c.enabled && c is BoxCollider box && c.go.activeInHierarchy)
                 {
                     box.WorldBox(out var min, out var max, out var axes);
                     live.Add((c, min, max, c.attachedRigidbody, axes));
                 }
-            var now = new HashSet<long>();
-            var fire = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
             {
                 var a = live[i];
@@ -393,12 +401,12 @@ namespace UnityEngine
                         continue;
                     int ia = a.c.GetInstanceID(), ib = b.c.GetInstanceID();
                     long key = ((long)Math.Min(ia, ib) << 32) | (uint)Math.Max(ia, ib);
-                    now.Add(key);
+                    touching.Add(key);
                     if (!contacts.Contains(key))
                         fire.Add((a.c, b.c));
                 }
             }
-            contacts = now;
+            (contacts, touching) = (touching, contacts);
             foreach (var (a, b) in fire)
             {
                 if (a.destroyed || b.destroyed)
@@ -410,14 +418,10 @@ namespace UnityEngine
 
         private static void Deliver(Collider self, Collider other)
         {
-            var targets = new List<GameObject> { self.go };
             var rb = self.attachedRigidbody;
+            SendAll(self.go, "OnTriggerEnter", other);
             if (rb is not null && !ReferenceEquals(rb.go, self.go))
-                targets.Add(rb.go);
-            foreach (var g in targets)
-                foreach (var c in g.components.ToArray())
-                    if (c is MonoBehaviour mb && !mb.destroyed)
-                        Send(mb, "OnTriggerEnter", other);
+                SendAll(rb.go, "OnTriggerEnter", other);
         }
     }
 }

@@ -193,9 +193,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            foreach (var c in components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed)
-                    EngineHost.Send(mb, methodName);
+            EngineHost.SendAll(this, methodName);
         }
 
         public static GameObject Find(string name)

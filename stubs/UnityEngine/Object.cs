@@ -89,12 +89,12 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
+            return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Instantiate(original, null, false, true, position, rotation);
+            return Cloner.Instantiate(original, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object

@@ -12,11 +12,13 @@ namespace UnityEngine
         private static string file;
         private static bool dirty, hooked;
 
+        private static string CurrentFile => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
         private static Dictionary<string, object> Data
         {
             get
             {
-                if (data != null && file != Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))
+                if (data != null && file != CurrentFile)
                     Forget();
                 if (data == null)
                     Load();
@@ -27,7 +29,7 @@ namespace UnityEngine
         private static void Load()
         {
             data = new Dictionary<string, object>();
-            file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+            file = CurrentFile;
             dirty = false;
             if (!hooked)
             {

@@ -80,11 +80,7 @@ namespace UnityEngine
                 t.lr = (Quaternion)Convert(r, typeof(Quaternion), null, file);
             if (e.TryGetProperty("scale", out var s))
                 t.ls = (Vector3)Convert(s, typeof(Vector3), null, file);
-            if (parent is not null)
-            {
-                t.parentT = parent;
-                parent.children.Add(t);
-            }
+            t.Link(parent);
             if (e.TryGetProperty("components", out var comps))
             {
                 var claimed = new HashSet<Component>();

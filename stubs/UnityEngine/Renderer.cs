@@ -23,7 +23,11 @@ namespace UnityEngine
 
         public Material material
         {
-            get => materials.Length > 0 ? m_Materials[0] : null;
+            get
+            {
+                Own();
+                return sharedMaterial;
+            }
             set
             {
                 sharedMaterial = value;
@@ -35,16 +39,7 @@ namespace UnityEngine
         {
             get
             {
-                if (ownerId != GetInstanceID())
-                {
-                    if (m_Materials.Length == 0) m_Materials = new Material[1];
-                    for (int i = 0; i < m_Materials.Length; i++)
-                    {
-                        Material m = m_Materials[i];
-                        m_Materials[i] = m != null ? new Material(m) { name = m.name + " (Instance)" } : new Material { name = "Default-Material (Instance)" };
-                    }
-                    ownerId = GetInstanceID();
-                }
+                Own();
                 return (Material[])m_Materials.Clone();
             }
             set
@@ -52,6 +47,20 @@ namespace UnityEngine
                 m_Materials = (Material[])value.Clone();
                 ownerId = GetInstanceID();
             }
+        }
+
+        // First read through material(s): this renderer's own instances replace the shared materials.
+        private void Own()
+        {
+            if (ownerId == GetInstanceID())
+                return;
+            if (m_Materials.Length == 0) m_Materials = new Material[1];
+            for (int i = 0; i < m_Materials.Length; i++)
+            {
+                Material m = m_Materials[i];
+                m_Materials[i] = m != null ? new Material(m) { name = m.name + " (Instance)" } : new Material { name = "Default-Material (Instance)" };
+            }
+            ownerId = GetInstanceID();
         }
     }
 }

@@ -59,8 +59,11 @@ namespace UnityEngine
                 return Cached("text:" + path, () =>
                 {
                     foreach (var ext in textExtensions)
-                        if (File.Exists(Path.Combine(Root, path + ext)))
-                            return new TextAsset(File.ReadAllBytes(Path.Combine(Root, path + ext))) { name = Path.GetFileName(path) };
+                    {
+                        string file = Path.Combine(Root, path + ext);
+                        if (File.Exists(file))
+                            return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+                    }
                     return null;
                 });
             }

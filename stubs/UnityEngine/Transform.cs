@@ -55,13 +55,13 @@ namespace UnityEngine
         {
             if (parentT is not null)
                 p = parentT.InverseTransformPoint(p);
-            var v = Quaternion.Inverse(lr) * (p - lp);
-            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+            return Div(Quaternion.Inverse(lr) * (p - lp), ls);
         }
 
-        private static float Div(float a, float b)
+        // Component-wise a / b, 0 where b is 0.
+        private static Vector3 Div(Vector3 a, Vector3 b)
         {
-            return b == 0f ? 0f : a / b;
+            return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
         }
 
         public Vector3 TransformDirection(Vector3 d)
@@ -125,19 +125,22 @@ namespace UnityEngine
                     return;
             Vector3 wp = position, ws = lossyScale;
             Quaternion wr = rotation;
-            if (parentT is not null)
-                parentT.children.Remove(this);
-            parentT = p;
-            if (p is not null)
-                p.children.Add(this);
+            Link(p);
             if (worldPositionStays)
             {
                 position = wp;
                 rotation = wr;
-                var s = p is null ? Vector3.one : p.lossyScale;
-                ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
+                ls = Div(ws, p is null ? Vector3.one : p.lossyScale);
             }
             EngineHost.SyncTree(go);
+        }
+
+        /// <summary>Moves this transform under p (null: to the top) and nothing else: no pose kept, no scripts told.</summary>
+        internal void Link(Transform p)
+        {
+            parentT?.children.Remove(this);
+            parentT = p;
+            p?.children.Add(this);
         }
 
         public Transform root

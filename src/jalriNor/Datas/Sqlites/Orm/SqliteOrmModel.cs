@@ -63,7 +63,7 @@ namespace jalriNor.Datas.Sqlites.Orm
                 return column != null && column.IsPrimaryKey;
             });
             Execute("UPDATE " + Quote(item.GetType().Name) + " SET " + string.Join(", ", Array.ConvertAll(fields, f => Quote(f.Name) + " = $" + f.Name))
-                + " WHERE " + Quote(key.Name) + " = $" + key.Name, item);
+                + " WHERE " + Quote(key.Name) + " = $" + key.Name, item, fields);
         }
 
         IList IOrm.SelectAll(Type type)
@@ -101,14 +101,14 @@ namespace jalriNor.Datas.Sqlites.Orm
                 columns.Add(Quote(field.Name) + (t == typeof(string) ? " TEXT" : t == typeof(float) || t == typeof(double) ? " REAL" : " INTEGER")
                     + (column != null && column.IsPrimaryKey ? " PRIMARY KEY" : ""));
             }
-            Execute("CREATE TABLE IF NOT EXISTS " + Quote(type.Name) + " (" + string.Join(", ", columns) + ")", null);
+            Execute("CREATE TABLE IF NOT EXISTS " + Quote(type.Name) + " (" + string.Join(", ", columns) + ")", null, null);
         }
 
         void IOrm.Insert(object item)
         {
             FieldInfo[] fields = Columns(item.GetType());
             Execute("INSERT INTO " + Quote(item.GetType().Name) + " (" + string.Join(", ", Array.ConvertAll(fields, f => Quote(f.Name)))
-                + ") VALUES (" + string.Join(", ", Array.ConvertAll(fields, f => "$" + f.Name)) + ")", item);
+                + ") VALUES (" + string.Join(", ", Array.ConvertAll(fields, f => "$" + f.Name)) + ")", item, fields);
         }
 
         void IOrm.Update(object item)
@@ -117,16 +117,16 @@ namespace jalriNor.Datas.Sqlites.Orm
         }
 
         /// <summary>
-        /// Runs the statement with the item's fields as the parameters $field.
+        /// Runs the statement with the item's columns as the parameters $field.
         /// </summary>
-        private void Execute(string sql, object item)
+        private void Execute(string sql, object item, FieldInfo[] fields)
         {
             using (SqliteCommand command = connection.CreateCommand())
             {
                 command.CommandText = sql;
                 if (item != null)
                 {
-                    foreach (FieldInfo field in Columns(item.GetType()))
+                    foreach (FieldInfo field in fields)
                     {
                         command.Parameters.AddWithValue("$" + field.Name, field.GetValue(item) ?? DBNull.Value);
                     }
