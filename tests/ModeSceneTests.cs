@@ -70,6 +70,12 @@ public class ModeSceneTests : SceneTest
     public void TheTailMeshFollowsTheCar()
     {
         PlayingScene.Build(dataDir, false);
+        Wait(1);
+        // The default tail draws its line during the run, as the car's build leaves it on.
+        LineRenderer line = GameObject.Find("tail1").GetComponentInChildren<LineRenderer>(true);
+        Assert.True(line.gameObject.activeInHierarchy);
+        Assert.Equal(20, line.positionCount);
+
         GameContext.Instance.tail_config = "tail2";
         Wait(1);
         Tail tail = GameObject.Find("tail2").GetComponent<Tail>();
