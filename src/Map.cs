@@ -64,9 +64,9 @@ public class Map : MonoBehaviour
 
     public void SetRoadSkin(string id)
     {
-        // The road config comes from GameContext.road_config. Its material is set as shared on the
-        // road renderer and passed to the level section.
-        RoadConfig config = SingletonScript<GameModel>.Instance.GetRoad(GameContext.Instance.road_config);
+        // The road config of the given id. Its material is set as shared on the road renderer and
+        // passed to the level section.
+        RoadConfig config = SingletonScript<GameModel>.Instance.GetRoad(id);
         Renderer rd = Road.GetComponent<Renderer>();
         Material mtl = SingletonScript<Zenritix.Unity.GameObjects.ResourcesMgr>.Instance.LoadRes<Material>(config.mPath, false);
         rd.sharedMaterial = mtl;

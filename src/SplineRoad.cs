@@ -76,6 +76,7 @@ public class SplineRoad : MonoBehaviour {
         else
         {
             this.Points.Insert(index, new SplinePoint(position));
+            this.roadCells.Insert(index, new RoadCell());
         }
 
     }
@@ -89,12 +90,15 @@ public class SplineRoad : MonoBehaviour {
         }
 
         this.Points.RemoveAt(index);
+        this.roadCells.RemoveAt(index);
     }
 
     public void ClearPoints()
     {
         this.Points.Clear();
         this.roadCells.Clear();
+        // The spline copies the points again when it is next used.
+        Spline.points = new SplinePoint[0];
     }
 
     [ContextMenu("Reset Spline")]
@@ -166,9 +170,9 @@ public class SplineRoad : MonoBehaviour {
             if (length >= roadCells[i].start)
             {
                 // Each span counts as 1/(count−1) of the percent range. Starts 0, 10, 30 and
-                // length 20 give (10/20)/2 = 0.25 past point 1's percent. At or past the last
-                // start, the last cell's zero length makes this non-finite.
-                var pre = ((length - roadCells[i].start) / roadCells[i].length) / (roadCells.Count - 1);
+                // length 20 give (10/20)/2 = 0.25 past point 1's percent. A cell of zero length,
+                // such as the last one, gives its own point's percent.
+                var pre = roadCells[i].length > 0 ? ((length - roadCells[i].start) / roadCells[i].length) / (roadCells.Count - 1) : 0;
 
                 double percent = pre + Spline.GetPointPercent(i);
                 return percent;

@@ -38,6 +38,7 @@ public class TailSkinManager : SingletonScript<TailSkinManager> {
             ResourcesMgr.Instance.ReleaseObj(tails[i]);
         }
         tails.Clear();
+        isInitColor = false;
         for (int i = 0; i < tailConfigs.Count; i++) {
             GameObject tail = ResourcesMgr.Instance.GetObj(tailConfigs[i].uiPath);
             tail.transform.SetLayer("tail", true);
@@ -99,8 +100,8 @@ public class TailSkinManager : SingletonScript<TailSkinManager> {
         }
         ShowSkin(index);
 
-        // Colours are applied only on the first call, so a later change of isLightColor is not
-        // reflected.
+        // Colours are applied only on the first call after LoadTailSkins, so a later change of
+        // isLightColor is not reflected until the next load.
         if (!isInitColor) {
             isInitColor = true;
             for (int i = 0; i < tails.Count; i++) {

@@ -106,6 +106,7 @@ public class ModeSceneTests : SceneTest
         builder.AddNode(new Vector3(0, 0, 100));
         builder.BuildPath();
         Assert.Equal(3, spline.Points.Count);
+        Assert.True(Vector3.Distance(new Vector3(0, 0, 100), spline.GetPosition(spline.Length)) < 0.01f);
         Assert.True(builder.BuildMesh());
 
         Mesh mesh = road.GetComponent<MeshFilter>().mesh;
@@ -129,5 +130,10 @@ public class ModeSceneTests : SceneTest
         builder.UpdateNode();
         Assert.True(builder.BuildMesh());
         Assert.Equal(40, mesh.vertices.Length);
+
+        // A path built again is measured on its new points.
+        builder.AddNode(new Vector3(0, 0, 200));
+        builder.BuildPath();
+        Assert.Equal(200f, spline.Length, 1);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using Car;
 using Control;
 using Dreamteck.Splines;
 using jalriNor.Unity.GameObjects;
@@ -78,6 +79,30 @@ public class RunTests : RoadSceneTest
         Assert.Equal(2, Game.currentGameMode.loadedMap.Count);
     }
 
+
+    [Fact]
+    public void OnACurvedRoadTheCarStartsAtItsDistanceAndLeansIntoEachTurnAcrossNorth()
+    {
+        // The road bends a little left of north, then right across it.
+        StartOn("L3_curve", true);
+        Assert.Equal(12f, Car.follower.curDistance);
+        Assert.Equal(12f, Car.transform.position.z, 1);
+
+        Vector3 last = Car.follower.transform.forward;
+        int right = 0;
+        while (Car.follower.curDistance < 120)
+        {
+            EngineHost.Frame();
+            Vector3 forward = Car.follower.transform.forward;
+            float turn = Vector3.Cross(last, forward).y;
+            last = forward;
+            if (Mathf.Abs(turn) > 3e-4f)
+                Assert.Equal(turn > 0 ? MyFollower.DirEnum.Right : MyFollower.DirEnum.Left, Car.follower.dir);
+            if (turn > 3e-4f)
+                right++;
+        }
+        Assert.True(right > 0);
+    }
     [Fact]
     public void PointerPressAndMoveSteerTheCarWithinTheRoadAndTheCameraFollowsAtHalf()
     {

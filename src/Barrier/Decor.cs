@@ -20,7 +20,7 @@ namespace Barrier
         {
         }
 
-        void Reset()
+        public override void Reset()
         {
             base.Reset();
             if (child)

@@ -45,19 +45,20 @@ namespace Car
 			base.UpdatePosition();
 
 			// Yaw changes under 0.01 degrees count as straight; otherwise a rising yaw means right
-			// (+5) and a falling yaw means left (-5).
-			if (Mathf.Abs(transform.eulerAngles.y - lastY) < 0.01f)
+			// (+5) and a falling yaw means left (-5), measured the short way across 0/360.
+			float turn = Mathf.DeltaAngle(lastY, transform.eulerAngles.y);
+			if (Mathf.Abs(turn) < 0.01f)
 			{
 				dir = DirEnum.Forward;
 			}
 			else
 			{
 				dir = DirEnum.Forward;
-				if (transform.eulerAngles.y > lastY)
+				if (turn > 0)
 				{
 					dir = DirEnum.Right;
 				}
-				else if (transform.eulerAngles.y < lastY)
+				else if (turn < 0)
 				{
 					dir = DirEnum.Left;
 				}

@@ -22,5 +22,10 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360f;
+            return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
+        }
     }
 }

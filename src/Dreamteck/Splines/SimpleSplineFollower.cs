@@ -104,9 +104,8 @@ namespace Dreamteck.Splines
         public void SetDistance(float distance)
         {
             curDistance = distance;
-            // The distance becomes a fraction of the sample range, not a distance lookup. For
-            // example, 25 on a 100-long road evaluates at 0.25.
-            result = Evaluate(distance / RoadDistance);
+            // The same distance lookup as Move, so the next frame goes on from here.
+            result = EvaluateWithDistance(distance);
             transform.position = result.position;
             transform.forward = result.direction;
             transform.rotation = result.rotation;

@@ -71,8 +71,7 @@ namespace Dreamteck.Splines
         [ContextMenu("加载位置")]
         public void UpdatePosition()
         {
-            // Resampling first keeps RoadDistance current. In percent mode _position is divided by
-            // RoadDistance here and then stored back as the fraction.
+            // Resampling first keeps RoadDistance current; _position is read in the current mode.
             InitSample();
             if (mode == SplinePositioner.Mode.Distance)
             {
@@ -80,7 +79,7 @@ namespace Dreamteck.Splines
             }
             else
             {
-                SetPercent(_position / RoadDistance);
+                SetPercent(_position);
             }
         }
     }

@@ -107,11 +107,11 @@ namespace Dreamteck.Splines
             // Each entry is the length travelled up to that sample, so the entries never decrease,
             // which the binary search relies on. For example, samples 3 and then 4 apart give 0,
             // 3, 7.
-            travedDistance = new float[_samples.Length];
+            travedDistance = new float[samples.Length];
             travedDistance[0] = 0;
-            for (int t = 1; t < _samples.Length; t++)
+            for (int t = 1; t < samples.Length; t++)
             {
-                travedDistance[t] = travedDistance[t-1] + Vector3.Distance(_samples[t].position, _samples[t-1].position);
+                travedDistance[t] = travedDistance[t-1] + Vector3.Distance(samples[t].position, samples[t-1].position);
             }
         }
 

@@ -157,7 +157,8 @@ namespace game.mode
             // 变色
             ColorState state = GetInitCarColor(level);
             SingletonScript<ColorThemeManager>.Instance.SetTheme(state);
-            Car.apperance.ChangeColorState(state);
+            if (Car)
+                Car.apperance.ChangeColorState(state);
 
             FinishedEnter(level);
 		}

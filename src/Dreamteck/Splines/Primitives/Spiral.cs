@@ -43,7 +43,7 @@ namespace Dreamteck.Splines.Primitives
 				if(multSign > 0) tanRotation = Quaternion.AngleAxis(Mathf.Lerp(0f, 14.4f, mult*procent), Vector3.forward);
 				else tanRotation = Quaternion.AngleAxis(Mathf.Lerp(0f, -14.4f, (1f-procent)*mult), Vector3.forward);
 				points[i].tangent = points[i].position + ((tanRotation*rotation)*Vector3.right*radius - Vector3.forward*stretch/4f)*2f*(Mathf.Sqrt(2f)-1f)/3f;
-				points[i].tangent2 = points[i].position + (points[i].tangent - points[i].position);
+				points[i].tangent2 = points[i].position - (points[i].tangent - points[i].position);
 				dist += stretch/4f;
 				rot += 90f;
 			}
