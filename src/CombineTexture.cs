@@ -33,6 +33,12 @@ public class CombineTexture : MonoBehaviour
 
     public void RefreshTexture()
     {
+        // A texture dropped by OnDisable is made again first, as Start makes it.
+        if (tex == null)
+        {
+            Start();
+            return;
+        }
         StartCoroutine(RefreshTextureC());
     }
 
@@ -50,8 +56,7 @@ public class CombineTexture : MonoBehaviour
     }
 
     /// <summary>
-    /// Drops the texture when disabled; tex is rebuilt only in Start, so later RefreshTexture calls
-    /// after disabling find it null.
+    /// Drops the texture when disabled; the next RefreshTexture makes it again.
     /// </summary>
     void OnDisable()
     {

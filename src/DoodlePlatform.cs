@@ -441,7 +441,7 @@ public class DoodlePlatform
             }
             catch (Exception e)
             {
-                
+                Debuger.Log(e);
             }
         }
         

@@ -37,10 +37,10 @@ public class FpsMonitor : SingletonScript<FpsMonitor>
         {
             return;
         }
-        _timeLeft -= Time.deltaTime;
-        // Adds this frame's rate scaled by timeScale. At 0.02 s per frame and timeScale 1 that
-        // adds 50.
-        _accum += Time.timeScale / Time.deltaTime;
+        _timeLeft -= Time.unscaledDeltaTime;
+        // Adds this frame's rate in real time, which a pause (timeScale 0) does not stop. At
+        // 0.02 s per frame that adds 50.
+        _accum += 1f / Time.unscaledDeltaTime;
         ++_frames;
 
         // Interval ended - update label text and start new interval

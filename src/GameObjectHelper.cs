@@ -48,12 +48,12 @@ public static class GameObjectHelper
     }
 
     /// <summary>
-    /// Every descendant except the root. The array size assumes the root is in
-    /// GetComponentsInChildren's result, which holds only when the root is active.
+    /// Every descendant except the root, inactive ones too; the root is always in
+    /// GetComponentsInChildren's result.
     /// </summary>
     public static Transform[] getAllChildren(this Transform parent)
     {
-        var all = parent.GetComponentsInChildren<Transform>();
+        var all = parent.GetComponentsInChildren<Transform>(true);
         Transform[] re = new Transform[all.Length - 1];
 
         int count = 0;
@@ -79,6 +79,11 @@ public static class GameObjectHelper
 
         for (int i = 0; i < list.Length; i++)
         {
+            // Already destroyed with a matched parent.
+            if (list[i] == null)
+            {
+                continue;
+            }
             bool isMatch = false;
             foreach (var c in contains)
             {
@@ -125,11 +130,10 @@ public static class GameObjectHelper
     //设置物体及其所有子物体为活动或隐藏状态
     public static void SetActiveAll(Transform root, bool active)
     {
-        Transform[] childs = root.GetComponentsInChildren<Transform>();
+        Transform[] childs = root.GetComponentsInChildren<Transform>(true);
         foreach (Transform child in childs)
         {
-            // Uses the old active property; children are set before the root, and inactive
-            // children are not visited.
+            // Uses the old active property; children are set before the root, inactive ones too.
             child.gameObject.active = active;
         }
 
@@ -150,7 +154,7 @@ public static class GameObjectHelper
 
         if (isRecursive == true)
         {
-            Transform[] trans = obj.GetComponentsInChildren<Transform>();
+            Transform[] trans = obj.GetComponentsInChildren<Transform>(true);
             for (int i = 0; i < trans.Length; ++i)
             {
                 if (trans[i] != null)
@@ -177,7 +181,7 @@ public static class GameObjectHelper
         obj.tag = tag;
         if (isRecursive == true)
         {
-            Transform[] trans = obj.GetComponentsInChildren<Transform>();
+            Transform[] trans = obj.GetComponentsInChildren<Transform>(true);
             for (int i = 0; i < trans.Length; ++i)
             {
                 if (trans[i] != null)

@@ -203,20 +203,16 @@ public class PageSkin : FullScreenUIForm
             lbUnlockInfo.gameObject.SetActive(true);
             unlockProgress.SetActive(true);
 
-            // If no progress has been recorded for this condition type, the labels and bar keep
-            // whatever values they had before, even though they are shown.
-            if (Singleton<GameContext>.Instance.ContainsKvPref(type))
-            {
-                int completeCount = Singleton<GameContext>.Instance.GetKvPref<int>(type);
-                lbCount.text = completeCount + "/" + unlockCount;
-                lbUnlockInfo.text = unlockContext;
-                // Fills the bar to at most 95% of its width at full completion. For example, 3 of
-                // 10 gives 0.285. The count is not clamped, so a count above unlockCount overfills
-                // the bar. An unlockCount of 0 gives an infinite or NaN width.
-                progressStretch.relativeSize.x = 0.95f * completeCount / unlockCount;
-                // With zero progress the bar fill is hidden rather than drawn at zero width.
-                progressStretch.gameObject.SetActive(completeCount > 0);
-            }
+            // A condition type with no progress recorded yet reads 0.
+            int completeCount = Singleton<GameContext>.Instance.GetKvPref<int>(type);
+            lbCount.text = completeCount + "/" + unlockCount;
+            lbUnlockInfo.text = unlockContext;
+            // Fills the bar to at most 95% of its width at full completion. For example, 3 of
+            // 10 gives 0.285. The count is not clamped, so a count above unlockCount overfills
+            // the bar. An unlockCount of 0 gives an infinite or NaN width.
+            progressStretch.relativeSize.x = 0.95f * completeCount / unlockCount;
+            // With zero progress the bar fill is hidden rather than drawn at zero width.
+            progressStretch.gameObject.SetActive(completeCount > 0);
         }
     }
     
@@ -439,8 +435,9 @@ public class PageSkin : FullScreenUIForm
 
         SingletonScript<LightManager>.Instance.SetSkin();
 
-        // These handlers are added on every Show and removed only in Close. A Show that is not
-        // paired with a Close adds them again, and each video close then grants extra gold.
+        // Removed first, so a Show that is not paired with a Close leaves one of each.
+        SingletonScript<UnityHandler>.Instance.onVideoReady -= OnVideoReady;
+        SingletonScript<UnityHandler>.Instance.onVideoClosed -= OnVideoClosed;
         SingletonScript<UnityHandler>.Instance.onVideoReady += OnVideoReady;
         SingletonScript<UnityHandler>.Instance.onVideoClosed += OnVideoClosed;
 

@@ -129,6 +129,12 @@ public class ShopTests : SceneTest
         RoadTailConfig bought = Row<RoadTailConfig>(r => r.id == "roadTail2");
         Assert.True(bought.unlock && bought.isCheck);
         Assert.Equal("roadTail2", Label("label_skin"));
+
+        // Back to the shop, shown again without a close: a watched video pays once.
+        UIManager.Instance.ClickBackKey();
+        Assert.Equal("PageSkin", UIManager.Instance.CurrentPage.name);
+        Zenritix.Doodle.UnityHandler.Instance.onVideoClosed();
+        Assert.Equal(50, GameContext.Instance.gold_count);
     }
 
     [Fact]

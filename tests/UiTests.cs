@@ -61,6 +61,8 @@ public class UiTests : SceneTest
         BaseUIForm challenge = UI.Show("PageChallenge");
         Assert.False(IsOpen("DlgPause") || IsOpen("PageSkin"));
         Assert.Same(skin, challenge.LastPage);
+        UI.Show("PageChallenge");
+        Assert.Same(skin, challenge.LastPage);
         UI.Show("FixedBtnPause");
         Assert.Same(challenge, UI.CurrentPage);
 
@@ -97,6 +99,7 @@ public class UiTests : SceneTest
         {
             Assert.Null(UI.Show("PageNowhere"));
             Assert.Null(UI.GetPage<TopCameraUIForm>());
+            Assert.Null(Zenritix.Unity.GameObjects.ResourcesMgr.Instance.GetObj("Nowhere", "Prefabs/Nowhere"));
         });
         Assert.Contains("PageNowhere", log);
         Assert.Contains("TopCameraUIForm", log);

@@ -18,9 +18,9 @@ namespace UnityEngine
             return go.GetComponent<T>();
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return go.GetComponentInChildren<T>(false);
+            return go.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()

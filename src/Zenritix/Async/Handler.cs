@@ -49,12 +49,12 @@ namespace Zenritix.Async {
 				yield return wait.Current;
 			}
 			if (action != null) {
-				// Exceptions from the action are caught and discarded, so a failing callback ends
-				// this coroutine quietly.
+				// Exceptions from the action are caught and logged, so a failing callback ends only
+				// this coroutine.
 				try {
 					action(message);
 				} catch (Exception e) {
-					e.ToString();
+					Zenritix.Debug.Debuger.LogError(e);
 				}
 			}
 		}

@@ -58,9 +58,14 @@ namespace brinenor.ui
         {
             get
             {
-                // Falls back to the first UISprite under the panel when InstantiateUI found none.
+                // Falls back to the first UISprite under the panel, hidden or not, when InstantiateUI
+                // found none; with no sprite it stays null.
                 if (mAtlas == null)
-                    mAtlas = panelTrans.GetComponentInChildren<UISprite>().atlas;
+                {
+                    UISprite sprite = panelTrans.GetComponentInChildren<UISprite>(true);
+                    if (sprite != null)
+                        mAtlas = sprite.atlas;
+                }
                 return mAtlas;
             }
         }

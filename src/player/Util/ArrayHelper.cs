@@ -8,10 +8,10 @@ namespace player.Util
     {
         public static void Shuffle<T>(this List<T> list)
         {
-            // Swaps each slot, last to first, with a random index anywhere in the list, in place.
+            // Swaps each slot, last to first, with a random index up to it, in place.
             for (int i = list.Count - 1; i >= 0; --i)
             {
-                int j = UnityEngine.Random.Range(0, list.Count);
+                int j = UnityEngine.Random.Range(0, i + 1);
                 T temp = list[i];
                 list[i] = list[j];
                 list[j] = temp;
@@ -22,7 +22,7 @@ namespace player.Util
         {
             for (int i = arr.Length - 1; i >= 0; --i)
             {
-                int j = UnityEngine.Random.Range(0, arr.Length);
+                int j = UnityEngine.Random.Range(0, i + 1);
                 T temp = arr[i];
                 arr[i] = arr[j];
                 arr[j] = temp;

@@ -106,7 +106,8 @@ namespace Zenritix.Unity.GameObjects
             if (isJsonDirty)
             {
                 //1 清除json部分Object
-                ReleaseObj(jsonPoolsTrans.gameObject);
+                if (jsonPoolsTrans != null)
+                    ReleaseObj(jsonPoolsTrans.gameObject);
                 //2 清除json预分配
                 jsonPool.Clear();
                 //3 清除json池对象
@@ -408,11 +409,11 @@ namespace Zenritix.Unity.GameObjects
         {
             GameObject prefab = LoadRes<GameObject>(path, isCache);
 
-            // Only logged: with a null prefab the following Instantiate call throws instead of
-            // returning null.
+            // A path with no prefab is logged and gives null.
             if (prefab == null)
             {
                 Zenritix.Debug.Debuger.LogError("fail to LoadRes GameObject, check path = " + path);
+                return null;
             }
 
             GameObject go = Instantiate(prefab) as GameObject;

@@ -20,6 +20,7 @@ public class AbsSoundManager<TInstance> : SingletonScript<TInstance>
 
 	private Dictionary<AudioSource, float> originVolume = new Dictionary<AudioSource, float>();
 	private Dictionary<AudioSource, Tweener> tweenFade = new Dictionary<AudioSource, Tweener>();
+	private Dictionary<AudioSource, int> musicPlays = new Dictionary<AudioSource, int>();
 
 	/// <summary>
 	/// At most this many sources are tracked in currentMusics.
@@ -111,8 +112,12 @@ public class AbsSoundManager<TInstance> : SingletonScript<TInstance>
 	}
 	protected IEnumerator StopMusicDelayC(AudioSource audioSource,float delay)
 	{
+		// A later play of the same source starts its own delay; this one then leaves it playing.
+		int play;
+		musicPlays[audioSource] = play = musicPlays.TryGetValue(audioSource, out play) ? play + 1 : 1;
 		yield return new WaitForRealSeconds(delay);
-		this.StopMusic(audioSource);
+		if (musicPlays[audioSource] == play)
+			this.StopMusic(audioSource);
 	}
 	
 	protected void PauseMusic(AudioSource audioSource) {
@@ -130,8 +135,9 @@ public class AbsSoundManager<TInstance> : SingletonScript<TInstance>
 
 	public virtual void PlaySound(AudioSource audioSource, bool restart = false) {
 		
-		// Without restart, a source that is already playing is left as it is.
-		if (audioSource == null || (!restart && audioSource.isPlaying)) {
+		// Without restart, a source that is already playing is left as it is, unless it is
+		// fading out.
+		if (audioSource == null || (!restart && audioSource.isPlaying && !tweenFade.ContainsKey(audioSource))) {
 			return;
 		}
 		// The volume is recorded the first time a source is seen, so a faded level is never stored

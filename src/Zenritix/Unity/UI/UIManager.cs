@@ -151,7 +151,9 @@ namespace Zenritix.Unity.UI
 			// Fixed and TopCamera forms sit outside the page stack: they never become CurrentPage
 			// and keep whatever LastPage they had.
 			if (baseUiForm.FormType != UIFormType.Fixed && baseUiForm.FormType != UIFormType.TopCamera) {
-				baseUiForm.LastPage = CurrentPage;
+				// A page shown again keeps the page it came from.
+				if (CurrentPage != baseUiForm)
+					baseUiForm.LastPage = CurrentPage;
 				CurrentPage = baseUiForm;
 				
 			}
@@ -211,7 +213,8 @@ namespace Zenritix.Unity.UI
 			DicFormPaths.TryGetValue(uiFormName, out path);
 			if (!string.IsNullOrEmpty(path)) {
 				goCloneUIPrefabs = SingletonScript<ResourcesMgr>.Instance.LoadGo(path);
-				goCloneUIPrefabs.name = goCloneUIPrefabs.name.Replace("(Clone)", string.Empty);
+				if (goCloneUIPrefabs != null)
+					goCloneUIPrefabs.name = goCloneUIPrefabs.name.Replace("(Clone)", string.Empty);
 			} 
 			if (UIFormRoot != null && goCloneUIPrefabs != null) {
 				baseUiForm = goCloneUIPrefabs.GetComponent<BaseUIForm>();

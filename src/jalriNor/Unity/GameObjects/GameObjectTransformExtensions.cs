@@ -236,11 +236,12 @@ namespace jalriNor.Unity.GameObjects
         {
             string[] nodes = path.Split('/');
             GameObject gameObject = GameObject.Find(nodes[0]);
-            if (nodes.Length > 1)
+            if (nodes.Length > 1 && gameObject != null)
             {
                 string childPath = path.Substring(nodes[0].Length + 1); //子路径
 
-                gameObject = gameObject.transform.Find(childPath).gameObject;
+                Transform child = gameObject.transform.Find(childPath);
+                gameObject = child != null ? child.gameObject : null;
             }
             return gameObject;
         }
