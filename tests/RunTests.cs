@@ -79,7 +79,6 @@ public class RunTests : RoadSceneTest
         Assert.Equal(2, Game.currentGameMode.loadedMap.Count);
     }
 
-
     [Fact]
     public void OnACurvedRoadTheCarStartsAtItsDistanceAndLeansIntoEachTurnAcrossNorth()
     {
@@ -103,6 +102,7 @@ public class RunTests : RoadSceneTest
         }
         Assert.True(right > 0);
     }
+
     [Fact]
     public void PointerPressAndMoveSteerTheCarWithinTheRoadAndTheCameraFollowsAtHalf()
     {
