@@ -2,7 +2,7 @@ using Control;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 12 jobs 22-25 on the direct scene: StageManager's run, word levels, the tail, the road mesh.</summary>
+/// <summary>On the direct scene: StageManager's run, word levels, the tail, the road mesh.</summary>
 public class ModeSceneTests : SceneTest
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using Zenritix.Unity.UI;
 
-/// <summary>Issue 12 jobs 9-13: fail and revive, pause, classic levels, the race, the way home.</summary>
+/// <summary>Fail and revive, pause, classic levels, the race, the way home.</summary>
 public class ModeTests : SceneTest
 {
     static bool MusicOn
