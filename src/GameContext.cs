@@ -987,9 +987,9 @@ public class GameContext : Singleton<GameContext>
 
         // The string probe uses a sentinel default. Any stored text other than that sentinel
         // counts as present.
-        string color = "justTestKey";
-        string colorResult = this.GetKvPref<string>(key, color);
-        if (colorResult != color)
+        string innerString = "justTestKey";
+        string innerStringResult = this.GetKvPref<string>(key, innerString);
+        if (innerStringResult != innerString)
         {
             MethodInfo genericMethodInfo = this.GetType().GetMethod("GetKvPref", new Type[] { typeof(string) });
             resultMethodInfo = genericMethodInfo.MakeGenericMethod(typeof(string));
@@ -1065,9 +1065,9 @@ public class GameContext : Singleton<GameContext>
             return resultMethodName;
         }
 
-        string color = "justTestKey";
-        string colorResult = this.GetKvPref<string>(key, color);
-        if (colorResult != color)
+        string innerString = "justTestKey";
+        string innerStringResult = this.GetKvPref<string>(key, innerString);
+        if (innerStringResult != innerString)
         {
             resultMethodName = "GetKvPref<string>";
             methodNameDict[key] = resultMethodName;
@@ -1167,9 +1167,9 @@ public class GameContext : Singleton<GameContext>
             return result;
         }
 
-        string color = "justTestKey";
-        string colorResult = this.GetKvPref<string>(key, color);
-        if (colorResult != color)
+        string innerString = "justTestKey";
+        string innerStringResult = this.GetKvPref<string>(key, innerString);
+        if (innerStringResult != innerString)
         {
             tempFunc = (k) =>
             {

@@ -291,10 +291,10 @@ public class GameModel : SingletonScript<GameModel>
 
     public GoldItem GetGoldItem(int id)
     {
-        var item = model.SelectAll<GoldItem>();
+        var items = model.SelectAll<GoldItem>();
         // Here id is a list position, not a row id; a value outside 0 to Count-1 throws
         // ArgumentOutOfRangeException.
-        return item[id];
+        return items[id];
 
     }
 
@@ -341,12 +341,12 @@ public class GameModel : SingletonScript<GameModel>
     /// <returns></returns>
     public RoadConfig GetRoad(string id)
     {
-        var levels = model.SelectAll<RoadConfig>();
-        for (int i = 0; i < levels.Count; i++)
+        var roads = model.SelectAll<RoadConfig>();
+        for (int i = 0; i < roads.Count; i++)
         {
-            if (levels[i].id.Equals(id))
+            if (roads[i].id.Equals(id))
             {
-                return levels[i];
+                return roads[i];
             }
         }
         return null;

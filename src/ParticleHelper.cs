@@ -1,9 +1,9 @@
 using UnityEngine;
 
 public class ParticleHelper {
-	public static void SetParticleEmit(ParticleEmitter[] emmiters, bool emitter) {
+	public static void SetParticleEmit(ParticleEmitter[] emmiters, bool emit) {
 		foreach (ParticleEmitter particle in emmiters) {
-			particle.emit = emitter;
+			particle.emit = emit;
 		}
 	}
 	/// <summary>

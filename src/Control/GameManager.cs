@@ -77,7 +77,7 @@ namespace Control
 		private static Action fb;
 		private static Action fc;
 
-		private void Listener (string arg1, string arg2, string arg3, object[] arg4)
+		private void Listener (string key, string oldValue, string newValue, object[] messages)
 		{
 			// A road config change reapplies the skin and resets the theme to BLUE.
 			currentGameMode.SetRoadSkin();

@@ -172,7 +172,7 @@ namespace Dreamteck.Splines
             int startIndex = 0;
             int stopIndex = travedDistance.Length - 1;
 
-            bool notFind = false;
+            bool found = false;
             int resultIndex = 0;
             // This stops on an exact match. Otherwise startIndex ends at the first cumulative
             // entry above the distance.
@@ -181,7 +181,7 @@ namespace Dreamteck.Splines
                 int middle = startIndex + (stopIndex - startIndex) / 2;
                 if (distance == travedDistance[middle])
                 {
-                    notFind = true;
+                    found = true;
                     resultIndex = middle;
                     break;
                 }
@@ -192,7 +192,7 @@ namespace Dreamteck.Splines
                     startIndex = middle + 1;
             }
 
-            if (notFind)
+            if (found)
             {
                 result = samples[resultIndex];
             }

@@ -21,11 +21,11 @@ namespace SpeedCar.FingerInput
 
             // Normalised by screen width so the swipe strength does not depend on resolution. A
             // 270 px move on a 1080 px wide screen gives a delta of 0.25.
-            var curTime = Input.mousePosition.x / Screen.width;
+            var curPosition = Input.mousePosition.x / Screen.width;
             if (Input.GetMouseButtonDown(0))
             {
                 var b = Input.GetMouseButton(0);
-                lastPosition = curTime;
+                lastPosition = curPosition;
                 isDown = true;
                 // The first frame of a press only records the start point, so no steering is sent
                 // on that step.
@@ -36,15 +36,15 @@ namespace SpeedCar.FingerInput
             {
                 if (isDown)
                 {
-                    var delta = curTime - lastPosition;
+                    var delta = curPosition - lastPosition;
                     SingletonScript<GameManager>.Instance.Car.OnMoveInput(delta);
-                    lastPosition = curTime;
+                    lastPosition = curPosition;
                 }
                 else
                 {
                     // FixedUpdate does not run every frame, so the press-down frame can be missed.
                     // This branch starts tracking from a held button instead.
-                    lastPosition = curTime;
+                    lastPosition = curPosition;
                     isDown = true;
                 }
 

@@ -21,8 +21,8 @@ public abstract class BaseLoadingHelper<T> : Zenritix.Unity.SingletonScript<T> w
 		this.processes.Add(process);
 	}
 
-	public void AddProcess(System.Collections.IEnumerator callBack) {
-		this.processes.Add((brinenor.scene.IProcess) new brinenor.scene.CoroutineProcess(callBack));
+	public void AddProcess(System.Collections.IEnumerator coroutine) {
+		this.processes.Add(new brinenor.scene.CoroutineProcess(coroutine));
 	}
 
 	protected void BeginProgress() {
@@ -51,18 +51,18 @@ public abstract class BaseLoadingHelper<T> : Zenritix.Unity.SingletonScript<T> w
 		this.total = totWeight;
 		this.loadedNum = 0;
 		for (int i = 0; i < this.processes.Count; i++) {
-			brinenor.scene.IProcess adapter = this.processes[i];
-			System.Collections.IEnumerator del = adapter.Excec();
-			if (del != null) {
-				while (del.MoveNext()) {
+			brinenor.scene.IProcess process = this.processes[i];
+			System.Collections.IEnumerator enumerator = process.Excec();
+			if (enumerator != null) {
+				while (enumerator.MoveNext()) {
 					// Progress inside a step, e.g. weights 1 and 3 with the first done and the
 					// second half way: (1 + 3 * 0.5) / 4 = 0.625.
-					this.progress = UnityEngine.Mathf.Min(1f, (this.loadedNum * 1f + (float) adapter.GetWeight() * adapter.GetProgress()) / this.total);
-					yield return del.Current;
+					this.progress = UnityEngine.Mathf.Min(1f, (this.loadedNum * 1f + process.GetWeight() * process.GetProgress()) / this.total);
+					yield return enumerator.Current;
 				}
 				// A step's weight is added only after its enumerator runs to the end. A null
 				// enumerator adds nothing.
-				this.IncreaseProgress(adapter.GetWeight());
+				this.IncreaseProgress(process.GetWeight());
 			}
 		}
 		yield break;

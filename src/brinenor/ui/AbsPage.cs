@@ -274,9 +274,9 @@ namespace brinenor.ui
                 // inactive in the prefab.
                 mGameObject.SetActiveRecursively(true);
 
-                var text = mGameObject.GetComponentInChildren<UISprite>();
-                if (text != null)
-                    mAtlas = text.atlas;
+                var sprite = mGameObject.GetComponentInChildren<UISprite>();
+                if (sprite != null)
+                    mAtlas = sprite.atlas;
 
                 // Global pages go under fixedRoot, local dialogues under popupRoot, and everything
                 // else under normalRoot.

@@ -120,11 +120,11 @@ namespace jalriNor.Unity.GameObjects
 
         }
 
-        public static T GetComponentOrNew<T>(this Transform gameObject) where T : Component
+        public static T GetComponentOrNew<T>(this Transform transform) where T : Component
         {
-            T rst = gameObject.GetComponent<T>();
+            T rst = transform.GetComponent<T>();
             if (rst == null)
-                rst = gameObject.gameObject.AddComponent<T>();
+                rst = transform.gameObject.AddComponent<T>();
             return rst;
         }
 
