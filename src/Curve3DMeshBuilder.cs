@@ -156,8 +156,7 @@ public class Curve3DMeshBuilder : MonoBehaviour {
 			triangles[index + 5] = k+1;
 		}
 			
-		Vector3[] originalVertices3 = vertices_array;
-		_mesh.vertices = originalVertices3;
+		_mesh.vertices = vertices_array;
 		_mesh.triangles = triangles;
 		_mesh.uv = vertexUV_array;
 

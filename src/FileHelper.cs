@@ -16,15 +16,13 @@ public class FileHelper
 
     public static string ReadFile(string file_path, string file_name)
     {
-        string content = File.ReadAllText(file_path + "/" + file_name);
-        return content;
+        return File.ReadAllText(file_path + "/" + file_name);
     }
 
     public static FileInfo[] AllFileInfo(string directoryPath)
     {
         DirectoryInfo di = new DirectoryInfo(directoryPath);
         // Only ".level" files directly in this directory, not in subdirectories.
-        FileInfo[] _fileInfo = di.GetFiles("*.level");
-        return _fileInfo;
+        return di.GetFiles("*.level");
     }
 }

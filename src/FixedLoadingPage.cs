@@ -38,7 +38,7 @@ public class FixedLoadingPage : FixedUIForm {
         gameObject.SetActiveRecursively(true);
         Type.showType = UIFormShowType.Normal;
 
-        slider = (UISlider)gameObject.GetComponentInChildren<UISlider>();
+        slider = gameObject.GetComponentInChildren<UISlider>();
         lbLoading = GameObjectTransformExtensions.FindChildRecursive(gameObject, "loading_lb").GetComponent<UILabel>();
         uiStretch = GameObjectTransformExtensions.FindChildRecursive(gameObject, "progress_value").GetComponent<UIStretch>();
         lbProgress = GameObjectTransformExtensions.FindChildRecursive(gameObject, "loading_lb").GetComponent<UILabel>();

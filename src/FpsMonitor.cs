@@ -49,8 +49,7 @@ public class FpsMonitor : SingletonScript<FpsMonitor>
             // The label shows the mean of the per-frame rates over about one _updateInterval, with
             // one decimal.
             float fps = _accum / _frames;
-            string format = string.Format("{0:F1}", fps);
-            label.text = format;
+            label.text = string.Format("{0:F1}", fps);
             // Restarts the interval. Any overshoot past zero is dropped.
             _timeLeft = _updateInterval;
             _accum = 0.0f;

@@ -110,8 +110,7 @@ public class GameModel : SingletonScript<GameModel>
     /// <returns></returns>
     public List<ClassicLevel> GetClassicLevels()
     {
-        var levels = model.SelectAll<ClassicLevel>();
-        return levels;
+        return model.SelectAll<ClassicLevel>();
     }
     /// <summary>
     /// 获取经典总数量

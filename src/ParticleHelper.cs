@@ -10,8 +10,7 @@ public class ParticleHelper {
 	/// Applies to the legacy ParticleEmitter components on the object and all its children.
 	/// </summary>
 	private static void SetParticleEmit(GameObject obj, bool flag) {
-		ParticleEmitter[] particle = obj.GetComponentsInChildren<ParticleEmitter>();
-		SetParticleEmit(particle, flag);
+		SetParticleEmit(obj.GetComponentsInChildren<ParticleEmitter>(), flag);
 	}
 	public static void TurnParticles(GameObject obj, bool flag) {
 		// Activates the whole hierarchy first, so GetComponentsInChildren also returns inactive

@@ -129,8 +129,7 @@ public class SplineRoad : MonoBehaviour {
 
 	public Vector3 GetPositionPer(double percent) {
 		CheckSpline ();
-        var result = Spline.EvaluatePosition(percent);
-        return result;
+        return Spline.EvaluatePosition(percent);
 	}
 
 	public Vector3 GetDirectionPer(double percent) {
@@ -174,8 +173,7 @@ public class SplineRoad : MonoBehaviour {
                 // such as the last one, gives its own point's percent.
                 var pre = roadCells[i].length > 0 ? ((length - roadCells[i].start) / roadCells[i].length) / (roadCells.Count - 1) : 0;
 
-                double percent = pre + Spline.GetPointPercent(i);
-                return percent;
+                return pre + Spline.GetPointPercent(i);
             }
         }
         return 0;

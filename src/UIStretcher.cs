@@ -89,8 +89,7 @@ public class UIStretcher : MonoBehaviour {
 		// first call.
 		if(scaleType == ScaleType.Min)
 		{
-			bool ret = scaleX < scaleY;
-			if(ret)
+			if(scaleX < scaleY)
 				scaleType = ScaleType.Width;
 			else
 				scaleType = ScaleType.Height;

@@ -33,8 +33,7 @@ public class WordLevelManager : AbsLevelManager
                 GameObject go = ResourcesMgr.Instance.LoadGo(levelInfo.path1);
                 go.transform.SetParent(this.transform);
                 go.transform.localPosition = Vector3.zero;
-                var level = go.GetComponent<CollectLevel>();
-                wordLevels.Add(level);
+                wordLevels.Add(go.GetComponent<CollectLevel>());
             }
         }
 

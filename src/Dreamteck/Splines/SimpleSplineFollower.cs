@@ -66,8 +66,7 @@ namespace Dreamteck.Splines
             {
                 return;
             }
-            var du = Time.deltaTime * speed;
-            curDistance += du;
+            curDistance += Time.deltaTime * speed;
             Move(curDistance);
 
             if (curDistance >= RoadDistance && onEndReached != null)

@@ -247,9 +247,9 @@ namespace Dreamteck.Splines
                 return new SplineResult(samples[0]);
             }
 
-            percent = (float) DMath.Clamp01((double) percent);
+            percent = (float) DMath.Clamp01(percent);
 
-            int index = GetSampleIndex((double)percent);
+            int index = GetSampleIndex(percent);
             // With 5 samples and percent 0.6: 4 × 0.6 = 2.4, so index is 2 and the lerp is 0.4 of
             // the way to sample 3. Steps follow the sample index, not the length.
             double tempPercent = (samples.Length - 1) * percent - index;
@@ -263,7 +263,7 @@ namespace Dreamteck.Splines
 
         public int GetSampleIndex(double percent)
         {
-            return DMath.FloorInt(percent * (double) (this.samples.Length - 1));
+            return DMath.FloorInt(percent * (this.samples.Length - 1));
         }
 
 

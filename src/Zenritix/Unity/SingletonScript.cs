@@ -54,7 +54,7 @@ namespace Zenritix.Unity
                     _instance = cmp;
                 }
 
-                return _instance as TInstance;
+                return _instance;
             }
         }
 

@@ -14,7 +14,7 @@ public abstract class BaseLoadingHelper<T> : Zenritix.Unity.SingletonScript<T> w
 	}
 
 	public void AddProcess(EventDelegate.Callback callback) {
-		this.processes.Add((brinenor.scene.IProcess) new BaseLoadingHelper<T>.DelegateProcess(callback));
+		this.processes.Add(new BaseLoadingHelper<T>.DelegateProcess(callback));
 	}
 
 	public void AddProcess(brinenor.scene.IProcess process) {

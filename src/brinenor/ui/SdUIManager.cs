@@ -70,7 +70,7 @@ namespace brinenor.ui
         {
             var page = GetPage<T>();
             if (page == CurrentPage && forceShow == false)
-                return page as T;
+                return page;
 
             switch (page.pageType)
             {
@@ -105,7 +105,7 @@ namespace brinenor.ui
             }
 
             page.Show(parms);
-            return page as T;
+            return page;
         }
 
 

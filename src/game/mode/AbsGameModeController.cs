@@ -240,8 +240,7 @@ namespace game.mode
 
             for (int i = 0; i < maps.Count; ++i)
             {
-                GameObject map = maps[i].gameObject;
-                Destroy(map);
+                Destroy(maps[i].gameObject);
             }
 
             loadedMap.Clear();
@@ -280,8 +279,7 @@ namespace game.mode
                 seqDestroyMap.Kill();
                 seqDestroyMap = null;
             }
-            GameObject obj = loadedMap.First.Value.gameObject;
-            StartCoroutine(DestoryMapC(obj));
+            StartCoroutine(DestoryMapC(loadedMap.First.Value.gameObject));
             loadedMap.RemoveFirst();
             return loadedMap.First.Value;
         }

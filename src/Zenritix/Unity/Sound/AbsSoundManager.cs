@@ -162,8 +162,7 @@ public class AbsSoundManager<TInstance> : SingletonScript<TInstance>
 				originVolume.Add(tmp, tmp.volume);
 			}
 			// Only lowers the volume to 0 over 1 second; the source keeps playing.
-			var tweener = tmp.DOFade(0, 1);
-			tweenFade[tmp] = tweener;
+			tweenFade[tmp] = tmp.DOFade(0, 1);
 		}
 	}
 	

@@ -63,8 +63,7 @@ namespace jalriNor.Unity.GameObjects
             Transform t = transform.Find(path);
             if (t == null)
                 return null;
-            T component = t.GetComponent<T>();
-            return component;
+            return t.GetComponent<T>();
         }
 
         public static T FindOrNewComponent<T>(this Transform t, string path) where T : Component
@@ -86,8 +85,7 @@ namespace jalriNor.Unity.GameObjects
             Transform t = transform.Find(path);
             if (t != null)
             {
-                T component = t.gameObject.AddMissingComponent<T>();
-                return component;
+                return t.gameObject.AddMissingComponent<T>();
             }
             return null;
 
