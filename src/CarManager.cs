@@ -58,7 +58,7 @@ public class CarManager : MonoBehaviour
         set
         {
             speed = value;
-            follower.speed = Mathf.Clamp(value, 50f, 75f);
+            follower.speed = Mathf.Clamp(value, GameConfig.MinSpeed, GameConfig.MaxSpeed);
         }
     }
 
@@ -234,7 +234,7 @@ public class CarManager : MonoBehaviour
         carTrans.transform.localPosition = Vector3.zero + new Vector3(0, behavior.carOffsetY, 0f);
         carTrans.transform.localEulerAngles = Vector3.zero;
         transMainCamera.transform.localPosition = originCameraLocalPos;
-        transMainCamera.fieldOfView = 60;
+        transMainCamera.fieldOfView = GameConfig.InitFov;
 
         var animators = GetComponentsInChildren<Animator>();
         foreach (var a in animators)
@@ -244,7 +244,7 @@ public class CarManager : MonoBehaviour
         ClearSpeedSeq2Effect();
         // Speed is set only after ClearSpeedSeq2Effect, which pushes the old speed back to the
         // follower, so the base of 50 wins.
-        Speed = 50f;
+        Speed = GameConfig.MinSpeed;
 
         SingletonScript<GameManager>.Instance.Unvincible = false;
         ResetFov();
@@ -284,7 +284,7 @@ public class CarManager : MonoBehaviour
         // isFromLaunch is set.
         if (color == apperance.ColorState)
         {
-            AddSpeed(1f);
+            AddSpeed(GameConfig.gasAddSpeed);
             SpeedEffect(0.5f, 60f);
             // easter : gains speed when picking up color gas
             SingletonScript<Game.GameEventHandler>.Instance.Notify(GameEvent.CollideGas);
@@ -337,7 +337,7 @@ public class CarManager : MonoBehaviour
     public void AddSpeed(float add)
     {
         ClearSpeedSeq2Effect();
-        Speed = Mathf.Clamp(speed + add, 50f, 75f);
+        Speed = Mathf.Clamp(speed + add, GameConfig.MinSpeed, GameConfig.MaxSpeed);
     }
 
 
@@ -351,11 +351,11 @@ public class CarManager : MonoBehaviour
             return;
         SingletonScript<Game.GameEventHandler>.Instance.Notify(GameEvent.SpeedUp);
         var oldSpeed = follower.speed;
-        follower.speed = Mathf.Min(follower.speed + 15f, 85);
+        follower.speed = Mathf.Min(follower.speed + GameConfig.SpeedUpAdd, GameConfig.SpeedUpMax);
         // The actual gain is saved because the cap may cut it below 15, e.g. 75 rises only to 85,
         // so 10 is taken back.
         var add = follower.speed - oldSpeed;
-        SpeedEffect(1, 85, () => { follower.speed -= add; });
+        SpeedEffect(GameConfig.SpeedUpDuration, 85, () => { follower.speed -= add; });
 
     }
 
@@ -389,7 +389,7 @@ public class CarManager : MonoBehaviour
             seqFov.Kill();
         seqFov = DOTween.Sequence()
             .Append(Camera.main.DOFieldOfView(targetFov, toWiderAduration))
-            .Append(Camera.main.DOFieldOfView(60, toNormalAduration));
+            .Append(Camera.main.DOFieldOfView(GameConfig.InitFov, toNormalAduration));
 
     }
 
@@ -417,7 +417,7 @@ public class CarManager : MonoBehaviour
             seqFov.Kill();
             seqFov = null;
         }
-        transMainCamera.fieldOfView = 60;
+        transMainCamera.fieldOfView = GameConfig.InitFov;
     }
 
     public void ClassicWinFovEffect()

@@ -85,12 +85,12 @@ public class GameContext : Singleton<GameContext>
 
         if (!this.ContainsKvPref(GOLD_COUNT))
         {
-            this.SetKvPref<int>(GOLD_COUNT, 0);
+            this.SetKvPref<int>(GOLD_COUNT, GameConfig.InitCoin);
         }
 
         if (!this.ContainsKvPref(LIFE_COUNT))
         {
-            this.SetKvPref<int>(LIFE_COUNT, 0);
+            this.SetKvPref<int>(LIFE_COUNT, GameConfig.InitLife);
         }
 
         if (!this.ContainsKvPref(ADFREE))
@@ -201,8 +201,8 @@ public class GameContext : Singleton<GameContext>
         this.SetKvPref<string>(CAR_CONFIG, "car1");
         this.SetKvPref<string>(TAIL_CONFIG, "tail1");
         
-        this.SetKvPref<int>(GOLD_COUNT, 0);
-        this.SetKvPref<int>(LIFE_COUNT, 0);
+        this.SetKvPref<int>(GOLD_COUNT, GameConfig.InitCoin);
+        this.SetKvPref<int>(LIFE_COUNT, GameConfig.InitLife);
         this.SetKvPref<bool>(ADFREE,false);
         this.SetKvPref<int>(ENDLESS_BEST_SCORE, 0);
         this.SetKvPref<int>(ENDLESS_BEST_CIRCLE, 0);

@@ -217,7 +217,7 @@ namespace Control
 			
 			// Invincibility lasts 3 seconds after restarting, then it is cleared.
 			seqUnvincible = DOTween.Sequence()
-				.AppendInterval(3f)
+				.AppendInterval(GameConfig.unVincibleDuration)
 				.AppendCallback(()=>{Unvincible = false;});
 			Car.Play();
 			SoundManager.Instance.PlaySound(SoundURL.FX_START1,false);
@@ -340,7 +340,7 @@ namespace Control
 		public void StartRace()
 		{
 			SpeedLevel level = new SpeedLevel();
-			level.gameMode = 10;
+			level.gameMode = (int)GameMode.Race;
 			FixedLoadingPage loadingPage = UIManager.Instance.GetPage<FixedLoadingPage>();
 			loadingPage.Transit(()=>{ChangeGameMode(RaceModeController.Instance);},()=>{
 				ResetGame();

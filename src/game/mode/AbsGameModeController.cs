@@ -146,7 +146,7 @@ namespace game.mode
                 Car.CurSplineComputer = loadedMap.First.Value.Road;
                 // The car starts 12 along the first section's road, while ResetCar uses 10.
                 Car.follower.SetDistance(12f);
-                Car.Speed = 50;
+                Car.Speed = GameConfig.MinSpeed;
                 Car.apperance.Reset();
 
                 // Coming from the launch screen, the car is placed but not started.
@@ -217,7 +217,7 @@ namespace game.mode
                 Car.Reset();
                 Car.CurSplineComputer = loadedMap.First.Value.Road;
                 Car.follower.SetDistance(10f);
-                Car.Speed = 50;
+                Car.Speed = GameConfig.MinSpeed;
                 if (!GlobalData.Instance.isFromLaunch)
                     Car.Play();
             }         
@@ -430,7 +430,7 @@ namespace game.mode
                     // Only Endless speeds up per new road, but level_circle counts in every mode.
                     if (gameMode == GameMode.Endless)
                     {
-                        Car.AddSpeed(2.5f);
+                        Car.AddSpeed(GameConfig.LevelUpAddSpeed);
                     }
                     GameContext.Instance.level_circle++;
                     break;

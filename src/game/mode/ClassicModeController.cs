@@ -84,8 +84,8 @@ namespace game.mode{
 
         protected override void OnLoadMapFinished(Map map) {
             base.OnLoadMapFinished(map);
-            // Mode value 6 loads an end point on every map section as it finishes loading.
-            if (level.gameMode == 6) {
+            // TimeCircle loads an end point on every map section as it finishes loading.
+            if (level.gameMode == (int)Control.GameMode.TimeCircle) {
                 var section = map.GetLevelSection();
                 section.LoadEndPoint();
             }
