@@ -201,11 +201,10 @@ public static class GameObjectHelper
         var widget = obj.GetComponent<UIWidget>();
         widget.ResizeCollider();
         var btn = obj.GetComponentOrNew<UIButton>();
-        var a = new EventDelegate.Callback(() =>
+        EventDelegate.Set(btn.onClick, new EventDelegate.Callback(() =>
         {
             callback();
-        });
-        EventDelegate.AddWithClear(btn.onClick, a);
+        }));
         var c = widget.color;
         if (clearColor)
         {

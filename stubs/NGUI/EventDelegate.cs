@@ -28,7 +28,7 @@ public class EventDelegate
             d.Execute();
     }
 
-    public static EventDelegate AddWithClear(List<EventDelegate> list, Callback callback)
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {
         list.Clear();
         var d = new EventDelegate(callback);

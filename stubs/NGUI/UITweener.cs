@@ -5,10 +5,10 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop, PingPong }
-    public enum Ease { Linear, InBounce }
+    public enum Method { Linear, BounceIn }
 
     public Style style = Style.Once;
-    public Ease ease = Ease.Linear;
+    public Method method = Method.Linear;
     public float duration = 1f;
     public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -52,14 +52,14 @@ public abstract class UITweener : MonoBehaviour
 
     void Sample(float factor, bool isFinished)
     {
-        if (ease == Ease.InBounce)
+        if (method == Method.BounceIn)
         {
-            factor = 1f - BounceOut(1f - factor);
+            factor = BounceLogic(factor);
         }
         OnUpdate(factor, isFinished);
     }
 
-    static float BounceOut(float t)
+    static float BounceLogic(float t)
     {
         if (t < 1f / 2.75f) return 7.5625f * t * t;
         if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }

@@ -42,7 +42,7 @@ namespace player.Util.ngui {
       // Only a Once tween ever finishes. Loop and PingPong tweens never run this cleanup or the
       // deactivate step and keep the component.
       if ( style == UITweener.Style.Once ) {
-        EventDelegate.AddWithClear( tween.onFinished, () => {
+        EventDelegate.Set( tween.onFinished, () => {
           if ( onFinished != null ) {
             onFinished();
           }
@@ -96,7 +96,7 @@ namespace player.Util.ngui {
       tween.tweenFactor = 0;
       tween.onUpdate = onUpdate;
       if ( style == UITweener.Style.Once ) {
-        EventDelegate.AddWithClear( tween.onFinished, () => {
+        EventDelegate.Set( tween.onFinished, () => {
           if ( onFinished != null ) {
             onFinished();
           }
@@ -127,11 +127,11 @@ namespace player.Util.ngui {
       tween.enabled = true;
       tween.duration = duration;
       tween.ResetToBeginning();
-      // The ease is set after ResetToBeginning, and it applies from the first frame of Play.
-      tween.ease = UITweener.Ease.InBounce;
+      // The method is set after ResetToBeginning, and it applies from the first frame of Play.
+      tween.method = UITweener.Method.BounceIn;
       // The callback is wired only for Once, because PingPong and Loop never finish.
       if ( onFinished != null && style == UITweener.Style.Once ) {
-        EventDelegate.AddWithClear( tween.onFinished, () => {
+        EventDelegate.Set( tween.onFinished, () => {
           onFinished();
           tween.onFinished.Clear();
         }
@@ -183,7 +183,7 @@ namespace player.Util.ngui {
       widget.alpha = from;
       var tween = AddTweenAlpha( widget.gameObject, from, to, duration, style );
       if ( hideOnFinished && style == UITweener.Style.Once ) {
-        EventDelegate.AddWithClear( tween.onFinished, () => {
+        EventDelegate.Set( tween.onFinished, () => {
           // The style is checked again when the callback fires, because it may have been changed
           // on the reused tween since it was wired.
           if ( tween.style == UITweener.Style.Once ) {
@@ -215,7 +215,7 @@ namespace player.Util.ngui {
       panel.alpha = from;
       var tween = AddTweenAlpha( panel.gameObject, from, to, duration, style );
       if ( hideOnFinished && style == UITweener.Style.Once ) {
-        EventDelegate.AddWithClear( tween.onFinished, () => {
+        EventDelegate.Set( tween.onFinished, () => {
           if ( tween.style == UITweener.Style.Once ) {
             panel.gameObject.RemoveComponent<TweenAlpha>();
             panel.alpha = 1;
